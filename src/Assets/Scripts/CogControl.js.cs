@@ -1,0 +1,44 @@
+using UnityEngine;
+using System;
+[System.Serializable]
+public class CogControl : MonoBehaviour
+{
+    public float speed;
+    public axis rotationAxis = axis.Z;
+
+    private bool isMoving;
+
+    public virtual void Start()
+    {
+        isMoving = true;
+    }
+
+    public virtual void Update()
+    {
+        if ((isMoving))
+        {
+            var currentAxis = (rotationAxis);
+            Vector3 angles = transform.localEulerAngles;
+            if (currentAxis == axis.X)
+                angles.x += speed * 100 * Time.deltaTime;
+            else
+                if (currentAxis == axis.Y)
+                    angles.y += speed * 100 * Time.deltaTime;
+                else
+                    if (currentAxis == axis.Z)
+                        angles.z += speed * 100 * Time.deltaTime;
+                    else
+                        angles.z += speed * 100 * Time.deltaTime;
+            transform.localEulerAngles = angles;
+        }
+    }
+
+    public virtual void Stop_cog()
+    {
+        isMoving = false;
+    }
+
+    public virtual void Main()
+    {
+    }
+}
