@@ -3,6 +3,11 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
+public enum magnetDirections{
+    L_to_R,
+    R_to_L
+}
+
 [System.Serializable]
 public class MagnetControl : MonoBehaviour {
 

@@ -20,6 +20,11 @@ public class OuyaNgui_customInput : MonoBehaviour
 	private bool isAMAZONSB = false;
 	private bool isGAMESTICK = false;
 		
+	public virtual void Update()
+	{
+		GamepadNguiInput();
+	}
+
 	public virtual void GamepadNguiInput()
 	{
         if (Application.loadedLevelName == "Main_Menu")

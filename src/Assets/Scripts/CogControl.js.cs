@@ -1,5 +1,12 @@
 using UnityEngine;
 using System;
+
+public enum axis{
+    X,
+    Y,
+    Z
+}
+
 [System.Serializable]
 public class CogControl : MonoBehaviour
 {
