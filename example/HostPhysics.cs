@@ -1,5 +1,5 @@
-// The host's part of the physics (the engine's stand-in only knows the floor): walls that stop the robots and a
-// ramp that they slide down. Each sends the hit, as Unity's physics would.
+// The host's part of the physics (the engine's stand-in only knows the floor): walls and a ceiling that stop the
+// robots and a ramp that they slide down. Each sends the hit, as Unity's physics would.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -29,12 +29,31 @@ public class Wall : MonoBehaviour
 
 public class Ramp : MonoBehaviour
 {
-    public float width = 1f;
+    public float width = 2f;
 
     void LateUpdate()
     {
         foreach (CharacterController cc in FindObjectsOfType(typeof(CharacterController)))
             if (Mathf.Abs(cc.transform.position.x - transform.position.x) <= width / 2 && cc.transform.position.y < 0.5f)
                 cc.Collide(gameObject, new Vector3(-0.8f, 0.6f, 0f), Vector3.zero);
+    }
+}
+
+public class Ceiling : MonoBehaviour
+{
+    public float width = 1.5f;
+
+    void LateUpdate()
+    {
+        foreach (CharacterController cc in FindObjectsOfType(typeof(CharacterController)))
+        {
+            Vector3 p = cc.transform.position;
+            if (Mathf.Abs(p.x - transform.position.x) <= width / 2 && p.y + cc.height > transform.position.y && p.y < transform.position.y)
+            {
+                p.y = transform.position.y - cc.height;
+                cc.transform.position = p;
+                cc.Collide(gameObject, new Vector3(0f, -1f, 0f), Vector3.zero);
+            }
+        }
     }
 }

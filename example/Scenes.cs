@@ -304,7 +304,7 @@ public static class Scenes
         fan.upForce = 60f;
         fan.rotSpeed = 360f;
         var magnet = Make<MagnetControl>("iman", null, -22f, 0, typeof(AudioSource));
-        magnet.magnetTrigger = Trigger("magnetTrigger", Make("imanBody", magnet.gameObject, 0, 0), 0, 0, "Magnet", 1.5f, 2f).collider;
+        magnet.magnetTrigger = Trigger("magnetTrigger", Make("imanBody", magnet.gameObject, 0, 3f, typeof(Ceiling)), 0, -1.5f, "Magnet", 1.5f, 4f).collider;
         magnet.magnetParticles = Make<ParticleSystem>("magnetParticles", magnet.gameObject, 0, 0);
         magnet.magnetSFX = magnet.audio;
         magnet.leftX = -22f;
@@ -324,9 +324,9 @@ public static class Scenes
         platform.shake = platform.playAudioOnRB = true;
         platform.shakeForceX = platform.shakeForceY = 0.2f;
         Make<Ramp>("rampa", null, -33f, 0).tag = "Ramp";
-        Trigger("pinchos", null, -35.5f, 0, "DeathZone", 1f, 1f, typeof(AudioSource));
-        Trigger("ledge", null, -37.5f, 3f, "Ledge", 1f, 1f);
-        Make<Wall>("wall", null, -38f, 0).height = 10f;
+        Trigger("pinchos", null, -36f, 0, "DeathZone", 1f, 1f, typeof(AudioSource));
+        Trigger("ledge", null, -37.5f, 3f, "Ledge", 0.6f, 1f);
+        Make<Wall>("wall", null, -38.2f, 0).height = 10f;
 
         // Up above, out of the robots' way: the piston, the machinery and the sounds.
         var piston = Make<PistonControl>("piston", Make("pistonBase", null, 10f, 10f), 0, -2f);
@@ -348,7 +348,7 @@ public static class Scenes
         var indicator = Make<indicadorAscensorControl>("indicadorAscensor", null, 17f, 9f);
         indicator.indicador = Make("indicador", indicator.gameObject, 0, 0);
         indicator.plataforma = elevator.gameObject;
-        Make<SoundControl>("ambientSound", null, 3f, 2f, typeof(AudioSource));
+        Make<SoundControl>("ambientSound", null, 3f, 2f, typeof(AudioSource)).audio.maxDistance = 10f;
         Make<UI_positioning>("EnergyBars", null, 0, 0).cam = cameras[0].camera;
         Trigger("JumpButton", null, 0, -5f, "Untagged", 1f, 1f, typeof(TouchButton));
         Make("finishedParticles", null, 0, 5f, typeof(ParticleSystem), typeof(ParticleSystemControl));

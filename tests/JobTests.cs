@@ -249,7 +249,7 @@ public class JobTests
     {
         Fresh();
         Start("Level_05");
-        Teleport("WhiteBot", -35.5f);
+        Teleport("WhiteBot", -36f);
         Run("wait 0.1");
         Assert.Equal("BOT_DIED:SPIKES", GA.API.Sent.events.Last());
         Assert.NotNull(Find("ragdoll(Clone)"));
