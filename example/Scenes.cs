@@ -232,8 +232,8 @@ public static class Scenes
         {
             cameras[i] = Make(cameraNames[i], null, 0, 1, typeof(Camera), typeof(Cam_AdjustToSafeZone));
             var follow = cameras[i].AddComponent<CameraFollow>();
-            follow.minX = -40f;
-            follow.maxX = 20f;
+            follow.minX = -35f;
+            follow.maxX = 15f;
             follow.maxY = 10f;
         }
         cameras[0].tag = "MainCamera";

@@ -42,8 +42,8 @@ public class Common : MonoBehaviour
     }
 
     public virtual void Start() {
-        BotScript(whiteBot).SetEnergy(1000f);
-        BotScript(blackBot).SetEnergy(1000f);
+        ((PlayerControl) whiteBot.GetComponent(typeof(PlayerControl))).SetEnergy(1000f);
+        ((PlayerControl) blackBot.GetComponent(typeof(PlayerControl))).SetEnergy(1000f);
     }
 
     public virtual void Update() {
@@ -56,18 +56,14 @@ public class Common : MonoBehaviour
         return PlayerPrefs.GetInt("numPlayers", 1);
     }
 
-    private PlayerControl BotScript(GameObject bot) {
-        return (PlayerControl) bot.GetComponent(typeof(PlayerControl));
-    }
-
     public virtual IEnumerator FreePlayer() {
         isPlaying = true;
         startTime = Time.time;
         if (GetNumPlayers() == 1) {
-            BotScript(activeBot).ActivateControl();
+            ((PlayerControl) activeBot.GetComponent(typeof(PlayerControl))).ActivateControl();
         } else {
-            BotScript(whiteBot).ActivateControl();
-            BotScript(blackBot).ActivateControl();
+            ((PlayerControl) whiteBot.GetComponent(typeof(PlayerControl))).ActivateControl();
+            ((PlayerControl) blackBot.GetComponent(typeof(PlayerControl))).ActivateControl();
         }
         foreach (BaldosaControl tile in FindObjectsOfType(typeof(BaldosaControl)))
             tile.SwitchOn();
@@ -78,20 +74,17 @@ public class Common : MonoBehaviour
         GameObject otherBot = (activeBot == whiteBot) ? blackBot : whiteBot;
         if (GetNumPlayers() != 1 || !isPlaying || !otherBot)
             return;
-        BotScript(activeBot).DeactivateControl();
-        FollowBot(otherBot);
-    }
-
-    private void FollowBot(GameObject bot) {
-        activeBot = bot;
-        BotScript(activeBot).ActivateControl();
-        ((CameraFollow) singlePlayerCamera.GetComponent(typeof(CameraFollow))).Set_target(BotScript(activeBot).bot3Dmodel);
+        ((PlayerControl) activeBot.GetComponent(typeof(PlayerControl))).DeactivateControl();
+        activeBot = otherBot;
+        ((PlayerControl) activeBot.GetComponent(typeof(PlayerControl))).ActivateControl();
+        ((CameraFollow) singlePlayerCamera.GetComponent(typeof(CameraFollow))).Set_target(
+            ((PlayerControl) activeBot.GetComponent(typeof(PlayerControl))).bot3Dmodel);
     }
 
     public virtual IEnumerator FlippedTile(string botName) {
         GameObject bot = GameObject.Find(botName);
         if (bot)
-            BotScript(bot).CollectTileEnergy();
+            ((PlayerControl) bot.GetComponent(typeof(PlayerControl))).CollectTileEnergy();
         yield break;
     }
 
@@ -114,9 +107,8 @@ public class Common : MonoBehaviour
     public virtual void SavedRobot(string name) {
         savedRobots++;
         if (savedRobots < 2) {
-            GameObject otherBot = (name == "WhiteBot") ? blackBot : whiteBot;
-            if (GetNumPlayers() == 1 && activeBot.name == name && otherBot)
-                FollowBot(otherBot);
+            if (activeBot.name == name)
+                SwitchPlayer();
             return;
         }
 

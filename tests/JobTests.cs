@@ -87,10 +87,16 @@ public class JobTests
         Assert.Equal(0.9f, AudioListener.volume, 3);
         Run("up", "right");
         Assert.Equal(0.52f, RenderSettings.ambientLight.r, 3);
-        Run("down", "down", "o");
+        Run("up", "left", "up", "right");
+        Assert.Equal("Fps_Slider", Selected);
+        Assert.Equal(35, Application.targetFrameRate);
+        Run("a", "o");
         Assert.Equal("PLAY", Selected);
+        Assert.Equal(1, QualitySettings.pixelLightCount);
+        Assert.Equal(0.5f, PlayerPrefs.GetFloat("graphicLevel"));
         Assert.Equal(0.9f, PlayerPrefs.GetFloat("sfxLevel"), 3);
         Assert.Equal(0.1f, PlayerPrefs.GetFloat("brightnessLevel"), 3);
+        Assert.Equal(0.25f, PlayerPrefs.GetFloat("fpsLevel"));
     }
 
     [Fact]
@@ -184,6 +190,14 @@ public class JobTests
         Run("stick 1 0", "wait 0.3", "stick 0 0");
         Assert.True(Position("WhiteBot").x > 1f);
         Assert.Equal(-2f, Position("BlackBot").x);
+
+        Fresh();
+        Start("Level_01");
+        Run("wait 3");
+        Assert.Equal(-6.63f, Find("SinglePlayerCamera").transform.localPosition.x, 2);
+        Assert.Equal(0.05f, Find("baldosa").renderer.material.color.r, 3);
+        Run("wait 6.5");
+        Assert.Equal(1f, Find("baldosa").renderer.material.color.r);
     }
 
     [Fact]
@@ -227,6 +241,10 @@ public class JobTests
         Assert.True(Find("ExitLight").audio.isPlaying);
         Assert.True(Find("ExitParticles").GetComponent<ParticleSystem>().isPlaying);
         Assert.True(Energy("WhiteBot") < 700f);
+        var shown = new System.Collections.Generic.HashSet<bool>();
+        for (int i = 0; i < 30; i++, Engine.Step())
+            shown.Add(Find("numbers") != null);
+        Assert.Equal(2, shown.Count);
     }
 
     [Fact]

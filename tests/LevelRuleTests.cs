@@ -129,6 +129,7 @@ public class LevelRuleTests
         Teleport("WhiteBot", -37f);
         Run("stick -1 0", "o", "o");
         Assert.True(Model("WhiteBot").IsPlaying("jumpWall"));
+        Assert.Equal(-35f, Position("SinglePlayerCamera").x);
         Run("wait 0.2");
         Assert.True(Position("WhiteBot").x > -37.5f);
 
