@@ -128,8 +128,13 @@ public static class Host
         if (!go)
             return name + ": not found (or not active)";
         string text = go.GetComponent<TextMesh>() ? " text '" + go.GetComponent<TextMesh>().text + "'" : "";
+        text += go.GetComponent<UIPopupList>() ? " selection '" + go.GetComponent<UIPopupList>().selection + "'" : "";
+        text += go.GetComponent<UICheckbox>() ? " checked " + go.GetComponent<UICheckbox>().isChecked : "";
+        text += go.renderer ? " visible " + go.renderer.isVisible : "";
+        text += go.GetComponent<UISlider>() ? " value " + go.GetComponent<UISlider>().sliderValue.ToString("0.00", CultureInfo.InvariantCulture) : "";
         string energy = go.GetComponent<PlayerControl>() ? " energy " + Energy(go).ToString("0", CultureInfo.InvariantCulture) : "";
-        return name + ": position " + go.transform.position + " active " + go.activeSelf + " scale " + go.transform.localScale + text + energy;
+        return name + ": position " + go.transform.position + " rotation " + go.transform.eulerAngles + " active " + go.activeSelf
+            + " scale " + go.transform.localScale + text + energy;
     }
 
     public static float Energy(GameObject bot)

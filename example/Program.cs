@@ -14,5 +14,7 @@ public static class Program
             Console.WriteLine("> " + line);
             Console.Write(Host.Run(line));
         }
+        if (Engine.quit)
+            Console.WriteLine("the application quit");
     }
 }

@@ -200,7 +200,6 @@ public static class Scenes
         ui.topScoresPlayer2Icon = Make("topScoresPlayer2Icon", null, 1.5f, 3f);
         ui.yourScorePlayer1Icon = Make("yourScorePlayer1Icon", null, 1.5f, 2f);
         ui.yourScorePlayer2Icon = Make("yourScorePlayer2Icon", null, 1.5f, 2f);
-        Make<TextMesh>("BUY_text", null, 0, 0).text = "BUY";
 
         // The menu robot falls onto the floor.
         var menuBot = Make<PlayerControl_MainMenu>("MenuBot", null, 4f, 3f, typeof(CharacterController));
@@ -340,7 +339,9 @@ public static class Scenes
         Trigger("piston_trigger", piston.gameObject, 0, -1f, "DeathZone", 1f, 1f);
         Make("piston_cog1", null, 9f, 9f);
         Make("piston_cog2", null, 11f, 9f);
-        Make<CogControl>("engranaje", null, 12f, 9f).tag = "SceneryCog";
+        var cog = Make<CogControl>("engranaje", null, 12f, 9f);
+        cog.tag = "SceneryCog";
+        cog.speed = 1f;
         Make("bateria", null, 14f, 9f, typeof(batteryControl));
         var elevator = Make<SlidingObjectControl>("ascensor", Make("ascensorBase", null, 16f, 5f), 0, 0, typeof(Renderer));
         elevator.topY = 3f;

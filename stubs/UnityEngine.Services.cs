@@ -74,12 +74,8 @@ namespace UnityEngine
             Engine.quit = true;
         }
 
-        // There is no browser: the address is printed.
-        public static void OpenURL(string url)
-        {
-            openedURLs.Add(url);
-            Console.WriteLine("OpenURL " + url);
-        }
+        // There is no browser: the address is kept for the host to print.
+        public static void OpenURL(string url) { openedURLs.Add(url); }
     }
 
     public static class Screen

@@ -314,6 +314,7 @@ public class JobTests
         Run("wait 1");
         Assert.Equal(7.4f, Position("piston").y, 3);
         Assert.NotEqual(0f, Find("piston_cog1").transform.eulerAngles.z);
+        Assert.NotEqual(0f, Find("engranaje").transform.eulerAngles.z);
         Assert.Equal(0.3f, Find("PistonBar").GetComponent<UISlider>().sliderValue, 2);
         Assert.Equal("plataformaMovil", Find("WhiteBot").transform.parent.parent.name);
         Assert.True(Position("WhiteBot").x > -30.5f);
