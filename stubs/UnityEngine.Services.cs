@@ -82,10 +82,10 @@ namespace UnityEngine
     {
         public static Resolution[] resolutions =
         {
-            new Resolution { width = 800, height = 600, refreshRate = 60 },
-            new Resolution { width = 1024, height = 768, refreshRate = 60 },
-            new Resolution { width = 1280, height = 720, refreshRate = 60 },
-            new Resolution { width = 1920, height = 1080, refreshRate = 60 },
+            new Resolution { width = 800, height = 600 },
+            new Resolution { width = 1024, height = 768 },
+            new Resolution { width = 1280, height = 720 },
+            new Resolution { width = 1920, height = 1080 },
         };
         public static Resolution currentResolution = resolutions[3];
         public static int width = 1920, height = 1080;
