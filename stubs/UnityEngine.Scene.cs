@@ -479,16 +479,7 @@ namespace UnityEngine
 
         internal static void Resume(Coroutine co)
         {
-            bool more;
-            try
-            {
-                more = co.routine.MoveNext();
-            }
-            catch (TargetInvocationException e)
-            {
-                ExceptionDispatchInfo.Capture(e.InnerException).Throw();
-                throw;
-            }
+            bool more = co.routine.MoveNext();
             co.done = !more;
             object current = more ? co.routine.Current : null;
             co.resumeFrame = Time.frameCount + 1;
