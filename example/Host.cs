@@ -14,8 +14,8 @@ public static class Host
     private static Dictionary<string, string> seen = new Dictionary<string, string>();
     private static int logsSeen, eventsSeen, urlsSeen;
 
-    // A fresh start at a scene, with the pads connected.
-    public static string Start(string scene, int pads = 1)
+    // A fresh start at a scene, with the pads connected (a number, then their name).
+    public static string Start(string scene, string pads = "1")
     {
         Engine.Reset();
         Scenes.Register();
@@ -89,6 +89,38 @@ public static class Host
                     output.AppendLine(w[1] + ": not found (or not active)");
                 Engine.Run(0.2f);
                 break;
+            case "choose":
+                string item = string.Join(" ", w.Skip(2));
+                if (GameObject.Find(w[1]) && GameObject.Find(w[1]).GetComponent<UIPopupList>().items.Contains(item))
+                    GameObject.Find(w[1]).GetComponent<UIPopupList>().selection = item;
+                else
+                    output.AppendLine(w[1] + ": no item '" + item + "' (or not active)");
+                Engine.Run(0.2f);
+                break;
+            case "drag":
+                if (!GameObject.Find(w[1]))
+                    output.AppendLine(w[1] + ": not found (or not active)");
+                else if (w.Length > 2)
+                    GameObject.Find(w[1]).transform.localPosition = new Vector3(Number(w[2]), GameObject.Find(w[1]).transform.localPosition.y, 0f);
+                else
+                    GameObject.Find(w[1]).SendMessage("Recenter");
+                Engine.Run(0.2f);
+                break;
+            case "type":
+                if (GameObject.Find(w[1]) && GameObject.Find(w[1]).GetComponent<UIInput>())
+                {
+                    UICamera.selectedObject = GameObject.Find(w[1]);
+                    if (w.Length > 2)
+                    {
+                        GameObject.Find(w[1]).GetComponent<UIInput>().text += string.Join(" ", w.Skip(2));
+                        GameObject.Find(w[1]).SendMessage("OnInput");
+                    }
+                    GameObject.Find(w[1]).SendMessage("OnSubmit");
+                }
+                else
+                    output.AppendLine(w[1] + ": no input field (or not active)");
+                Engine.Run(0.2f);
+                break;
             case "touch":
                 Input.touches = new[] { new Touch { fingerId = 0, phase = TouchPhase.Began, position = new Vector2(Number(w[1]), Number(w[2])) } };
                 Engine.Step();
@@ -96,7 +128,10 @@ public static class Host
                 Engine.Run(0.2f);
                 break;
             case "pads":
-                Input.SetJoystickNames(Enumerable.Range(1, int.Parse(w[1])).Select(i => "Pad " + i).ToArray());
+                Input.SetJoystickNames(Enumerable.Range(1, int.Parse(w[1])).Select(i => (w.Length > 2 ? w[2] : "Pad") + " " + i).ToArray());
+                break;
+            case "device":
+                output.Append(SetDevice(w[1]));
                 break;
             case "pad":
                 pad = int.Parse(w[1]) - 1;
@@ -122,6 +157,24 @@ public static class Host
         return output.ToString();
     }
 
+    // What the stand-ins report on this device: Android (a plain phone), OUYA, FireTV or GameStick; the consoles are televisions.
+    private static string SetDevice(string name)
+    {
+        var models = new Dictionary<string, string> { { "Android", "Stand-in phone" }, { "OUYA", "OUYA Console" }, { "FireTV", "AFTB" }, { "GameStick", "GameStick" } };
+        if (!models.ContainsKey(name))
+            return "unknown device: " + name + "\n";
+        SystemInfo.deviceModel = models[name];
+        OuyaSDK.runningOnOuya = name == "OUYA";
+        OuyaSDK.storeProducts.Clear();
+        if (name == "OUYA")
+            OuyaSDK.storeProducts.Add(new OuyaSDK.Product("TwinRobots_Unlock", 199));
+        AndroidJavaObject.manufacturer = name == "FireTV" ? "Amazon" : "";
+        AndroidJavaObject.systemFeatures.Clear();
+        if (name != "Android")
+            AndroidJavaObject.systemFeatures.Add("android.hardware.type.television");
+        return "";
+    }
+
     private static string Show(string name)
     {
         GameObject go = GameObject.Find(name);
@@ -131,6 +184,8 @@ public static class Host
         text += go.GetComponent<UIPopupList>() ? " selection '" + go.GetComponent<UIPopupList>().selection + "'" : "";
         text += go.GetComponent<UICheckbox>() ? " checked " + go.GetComponent<UICheckbox>().isChecked : "";
         text += go.renderer ? " visible " + go.renderer.isVisible : "";
+        text += go.GetComponent<UIInput>() ? " text '" + go.GetComponent<UIInput>().text + "'" : "";
+        text += go.camera ? string.Format(" rect ({0:0.00}, {1:0.00}, {2:0.00}, {3:0.00})", go.camera.rect.x, go.camera.rect.y, go.camera.rect.width, go.camera.rect.height) : "";
         text += go.GetComponent<UISlider>() ? " value " + go.GetComponent<UISlider>().sliderValue.ToString("0.00", CultureInfo.InvariantCulture) : "";
         string energy = go.GetComponent<PlayerControl>() ? " energy " + Energy(go).ToString("0", CultureInfo.InvariantCulture) : "";
         return name + ": position " + go.transform.position + " rotation " + go.transform.eulerAngles + " active " + go.activeSelf
@@ -147,6 +202,7 @@ public static class Host
     {
         var now = new Dictionary<string, string>();
         now["scene"] = Application.loadedLevelName;
+        now["screen"] = Screen.width + " x " + Screen.height + (Screen.fullScreen ? " full screen" : " windowed");
         now["selected"] = UICamera.selectedObject ? UICamera.selectedObject.name : "none";
         foreach (TextMesh t in UnityEngine.Object.FindObjectsOfType(typeof(TextMesh)))
             now["text " + t.name] = "'" + t.text + "'";

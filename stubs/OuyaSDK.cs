@@ -1,4 +1,4 @@
-// Stand-in for OuyaSDK (the OUYA console and store plugin): not an OUYA unless a test says so; a billing service that always answers unpaid.
+// Stand-in for OuyaSDK (the OUYA console and store plugin): not an OUYA unless the host or a test says so; a billing service that always answers unpaid.
 using System;
 using System.Collections.Generic;
 

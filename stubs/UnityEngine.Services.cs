@@ -101,7 +101,7 @@ namespace UnityEngine
 
     public static class SystemInfo
     {
-        public static string deviceModel = "Stand-in PC";
+        public static string deviceModel = "Stand-in phone";
         public static string graphicsDeviceName = "Stand-in GPU";
     }
 
@@ -125,16 +125,35 @@ namespace UnityEngine
         public static void Log(object message) { lines.Add(Convert.ToString(message, CultureInfo.InvariantCulture)); }
     }
 
-    // As on a machine that is not an Android device: default values, an empty object where one is asked for.
+    // As on an Android device that reports what the host set: android.os.Build's MANUFACTURER and the package
+    // manager's system features; default values elsewhere, an empty object where one is asked for.
     public class AndroidJavaObject
     {
+        // Host: what the device reports.
+        public static string manufacturer = "";
+        public static readonly HashSet<string> systemFeatures = new HashSet<string>();
+
         protected static T Default<T>() { return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject() : default(T); }
-        public T Call<T>(string methodName, params object[] args) { return Default<T>(); }
+
+        public T Call<T>(string methodName, params object[] args)
+        {
+            if (methodName == "hasSystemFeature")
+                return (T)(object)systemFeatures.Contains((string)args[0]);
+            return Default<T>();
+        }
     }
 
     public class AndroidJavaClass : AndroidJavaObject
     {
-        public AndroidJavaClass(string className) { }
-        public T GetStatic<T>(string fieldName) { return Default<T>(); }
+        private readonly string className;
+
+        public AndroidJavaClass(string className) { this.className = className; }
+
+        public T GetStatic<T>(string fieldName)
+        {
+            if (className == "android.os.Build" && fieldName == "MANUFACTURER")
+                return (T)(object)manufacturer;
+            return Default<T>();
+        }
     }
 }

@@ -16,8 +16,7 @@ public static class Game
     public static void Fresh(params (string key, object value)[] prefs)
     {
         PlayerPrefs.DeleteAll();
-        OuyaSDK.runningOnOuya = false;
-        OuyaSDK.storeProducts.Clear();
+        Host.Run("device Android");
         CBManager.instance.boards.Clear();
         CBManager.instance.news.Clear();
         WebRequest.DefaultWebProxy = null;
@@ -33,7 +32,7 @@ public static class Game
     }
 
     // Starts the scene as the example does.
-    public static void Start(string scene, int pads = 1) { Host.Start(scene, pads); }
+    public static void Start(string scene, string pads = "1") { Host.Start(scene, pads); }
 
     public static string Run(params string[] commands)
     {

@@ -12,13 +12,14 @@ public class JobTests
         Fresh(("WindowWidth", 1024), ("WindowHeight", 768));
         Start("Launcher");
         Assert.Equal("1024 x 768", Find("ResolutionList").GetComponent<UIPopupList>().selection);
-        Run("click FullScreen_ON", "click ShowAtLaunch_OFF", "click StartButton");
+        Run("click FullScreen_ON", "choose ResolutionList 800 x 600", "click ShowAtLaunch_OFF", "click StartButton");
         Assert.Equal("Main_Menu", Application.loadedLevelName);
-        Assert.Equal(1024, Screen.width);
+        Assert.Equal(800, Screen.width);
+        Assert.Equal(450, Screen.height);
         Assert.True(Screen.fullScreen);
         Assert.Equal(1, PlayerPrefs.GetInt("UseFullScreen"));
         Assert.Equal(0, PlayerPrefs.GetInt("ShowAtLaunch"));
-        Assert.Equal(768, PlayerPrefs.GetInt("WindowHeight"));
+        Assert.Equal(600, PlayerPrefs.GetInt("WindowHeight"));
     }
 
     [Fact]
@@ -119,9 +120,7 @@ public class JobTests
     public void Demo_OpensThreeLevels_TheStoreAnswersUnpaid_AndAPurchaseUnlocksLevelFour()
     {
         Fresh(("currentLevel", 9));
-        OuyaSDK.runningOnOuya = true;
-        var product = new OuyaSDK.Product("TwinRobots_Unlock", 199);
-        OuyaSDK.storeProducts.Add(product);
+        Run("device OUYA");
         Start("Main_Menu");
         Assert.False(Find("lock_03").renderer.enabled);
         Assert.True(Find("lock_04").renderer.enabled);
@@ -130,8 +129,7 @@ public class JobTests
         Run("o", "wait 6");
         Assert.StartsWith("There's been a problem", Text("NotificationText"));
         Assert.True(Find("lock_04").renderer.enabled);
-        OuyaSDK.purchaseSucceededForTest(product);
-        OuyaSDK.runningOnOuya = false;
+        OuyaSDK.purchaseSucceededForTest(OuyaSDK.storeProducts[0]);
         Assert.False(Find("lock_04").renderer.enabled);
         Assert.Equal("FULL", PlayerPrefs.GetString("gameVersion"));
         Assert.Equal(4, PlayerPrefs.GetInt("currentLevel"));
@@ -167,13 +165,8 @@ public class JobTests
         Assert.Equal(1f, Find("PLAY_text").transform.localScale.x);
         Assert.Equal(0f, Position("MenuBot").y);
         Assert.True(Find("MenuBot/robot").animation.IsPlaying("idle"));
-        UICamera.selectedObject = Find("NameInput");
-        UIInput input = Find("NameInput").GetComponent<UIInput>();
-        Assert.Equal("...", input.text);
-        input.text = "...BOB";
-        Find("NameInput").SendMessage("OnInput");
-        Assert.Equal("BOB", input.text);
-        Find("NameInput").SendMessage("OnSubmit");
+        Run("type NameInput BOB");
+        Assert.Equal("BOB", Find("NameInput").GetComponent<UIInput>().text);
         Assert.Equal("nextButton", Selected);
     }
 
@@ -298,7 +291,7 @@ public class JobTests
     public void TwoPlayers_EachRobotFollowsItsOwnPad()
     {
         Fresh(("numPlayers", 2));
-        Start("Level_05", 2);
+        Start("Level_05", "2");
         Assert.Null(Find("SinglePlayerCamera"));
         Run("pad 1", "stick 1 0", "pad 2", "stick -1 0", "wait 0.3", "stick 0 0", "pad 1", "stick 0 0");
         Assert.True(Position("WhiteBot").x > 1f);

@@ -227,7 +227,7 @@ public class LevelRuleTests
     }
 
     [Fact]
-    public void Presentation_SoundSafeZoneUiTouchJoystickFootstepsRagdollAndExploderDemo()
+    public void Presentation_SoundSafeZoneUiTouchFootstepsRagdollAndExploderDemo()
     {
         Fresh(("tvMargin", 0.1f));
         Start("Level_05");
@@ -247,10 +247,6 @@ public class LevelRuleTests
         Engine.Step();
         Assert.True(Find("JumpButton").GetComponent<TouchButton>().IsPressed());
 
-        Find("MoveJoystick").transform.localPosition = new Vector3(20f, 0f, 0f);
-        Find("MoveJoystick").SendMessage("Recenter");
-        Assert.Equal(0f, Find("MoveJoystick").transform.localPosition.x);
-
         Player_SfxControl sfx = Find("WhiteBot/robot").GetComponent<Player_SfxControl>();
         sfx.PlayFootstep();
         Assert.True(sfx.footStepsSFX.isPlaying);
@@ -261,5 +257,34 @@ public class LevelRuleTests
         Find("BlackBot").transform.position = new Vector3(-36f, 0f, 0.4f);
         Run("wait 0.1");
         Assert.Equal(0f, Position("ragdoll(Clone)").z);
+    }
+
+    [Fact]
+    public void OtherControls_TheFireTvRemotePlugsAndSwitches_AndTheJoystickRunsARobotWithNoPad()
+    {
+        Fresh();
+        Run("device FireTV");
+        Start("Level_05", "1 Remote");
+        Teleport("WhiteBot", 3f);
+        Run("hold up", "wait 1");
+        Assert.NotEqual("000 / 100", Text("numbers"));
+        Run("release up", "hold down", "release down", "stick 1 0", "wait 0.3");
+        Assert.True(Position("BlackBot").x > -2f);
+        Assert.Equal(3f, Position("WhiteBot").x);
+
+        Fresh();
+        Start("Level_05", "1 Remote");
+        Teleport("WhiteBot", 3f);
+        Run("hold up", "wait 1");
+        Assert.Equal("000 / 100", Text("numbers"));
+
+        Fresh();
+        Start("Level_05", "0");
+        Run("drag MoveJoystick 20", "wait 0.5");
+        Assert.True(Position("WhiteBot").x > 1f);
+        float x = Position("WhiteBot").x;
+        Run("drag MoveJoystick", "wait 0.5");
+        Assert.Equal(0f, Find("MoveJoystick").transform.localPosition.x);
+        Assert.Equal(x, Position("WhiteBot").x);
     }
 }

@@ -52,7 +52,7 @@ public class MenuRuleTests
         Fresh(("isOnline", 1), ("currentLevel", 3), ("Level_03_bestScore2P", 40), ("Level_03_bestScoreName2P", "ANA"),
             ("Level_03_submitted2P", "no"), ("Level_02_bestScore1P", 30), ("Level_02_submitted1P", "yes"));
         Online();
-        Start("Main_Menu", 2);
+        Start("Main_Menu", "2");
         Assert.Equal("ANA", CBManager.instance.boards[31].Single().user.username);
         Assert.False(CBManager.instance.boards.ContainsKey(2));
         Assert.Equal("yes", PlayerPrefs.GetString("Level_03_submitted2P"));
@@ -125,7 +125,7 @@ public class MenuRuleTests
     public void PlayersPlate_SwitchesPlayers_AndLevelOneGoesThroughTheControls()
     {
         Fresh();
-        Start("Main_Menu", 2);
+        Start("Main_Menu", "2");
         Run("wait 1", "o", "wait 1.5", "left");
         Assert.Equal("MENU_numPlayersPlate", Selected);
         Run("o");
@@ -136,7 +136,7 @@ public class MenuRuleTests
         Assert.Equal(2, PlayerPrefs.GetInt("numPlayers"));
 
         Fresh(("numPlayers", 2));
-        Start("Main_Menu", 0);
+        Start("Main_Menu", "0");
         Menu.LoadLevel();
         Run("wait 0.1");
         Assert.Equal("Level_01", Application.loadedLevelName);
