@@ -90,37 +90,50 @@ public static class Host
                 Engine.Run(0.2f);
                 break;
             case "choose":
+            {
+                GameObject target = GameObject.Find(w[1]);
                 string item = string.Join(" ", w.Skip(2));
-                if (GameObject.Find(w[1]) && GameObject.Find(w[1]).GetComponent<UIPopupList>().items.Contains(item))
-                    GameObject.Find(w[1]).GetComponent<UIPopupList>().selection = item;
+                if (target && target.GetComponent<UIPopupList>() && target.GetComponent<UIPopupList>().items.Contains(item))
+                    target.GetComponent<UIPopupList>().selection = item;
                 else
                     output.AppendLine(w[1] + ": no item '" + item + "' (or not active)");
                 Engine.Run(0.2f);
                 break;
+            }
             case "drag":
-                if (!GameObject.Find(w[1]))
+            {
+                GameObject target = GameObject.Find(w[1]);
+                if (!target)
                     output.AppendLine(w[1] + ": not found (or not active)");
                 else if (w.Length > 2)
-                    GameObject.Find(w[1]).transform.localPosition = new Vector3(Number(w[2]), GameObject.Find(w[1]).transform.localPosition.y, 0f);
+                {
+                    Vector3 position = target.transform.localPosition;
+                    position.x = Number(w[2]);
+                    target.transform.localPosition = position;
+                }
                 else
-                    GameObject.Find(w[1]).SendMessage("Recenter");
+                    target.SendMessage("Recenter");
                 Engine.Run(0.2f);
                 break;
+            }
             case "type":
-                if (GameObject.Find(w[1]) && GameObject.Find(w[1]).GetComponent<UIInput>())
+            {
+                GameObject target = GameObject.Find(w[1]);
+                if (target && target.GetComponent<UIInput>())
                 {
-                    UICamera.selectedObject = GameObject.Find(w[1]);
+                    UICamera.selectedObject = target;
                     if (w.Length > 2)
                     {
-                        GameObject.Find(w[1]).GetComponent<UIInput>().text += string.Join(" ", w.Skip(2));
-                        GameObject.Find(w[1]).SendMessage("OnInput");
+                        target.GetComponent<UIInput>().text += string.Join(" ", w.Skip(2));
+                        target.SendMessage("OnInput");
                     }
-                    GameObject.Find(w[1]).SendMessage("OnSubmit");
+                    target.SendMessage("OnSubmit");
                 }
                 else
                     output.AppendLine(w[1] + ": no input field (or not active)");
                 Engine.Run(0.2f);
                 break;
+            }
             case "touch":
                 Input.touches = new[] { new Touch { fingerId = 0, phase = TouchPhase.Began, position = new Vector2(Number(w[1]), Number(w[2])) } };
                 Engine.Step();
@@ -185,7 +198,7 @@ public static class Host
         text += go.GetComponent<UICheckbox>() ? " checked " + go.GetComponent<UICheckbox>().isChecked : "";
         text += go.renderer ? " visible " + go.renderer.isVisible : "";
         text += go.GetComponent<UIInput>() ? " text '" + go.GetComponent<UIInput>().text + "'" : "";
-        text += go.camera ? string.Format(" rect ({0:0.00}, {1:0.00}, {2:0.00}, {3:0.00})", go.camera.rect.x, go.camera.rect.y, go.camera.rect.width, go.camera.rect.height) : "";
+        text += go.camera ? " rect " + go.camera.rect : "";
         text += go.GetComponent<UISlider>() ? " value " + go.GetComponent<UISlider>().sliderValue.ToString("0.00", CultureInfo.InvariantCulture) : "";
         string energy = go.GetComponent<PlayerControl>() ? " energy " + Energy(go).ToString("0", CultureInfo.InvariantCulture) : "";
         return name + ": position " + go.transform.position + " rotation " + go.transform.eulerAngles + " active " + go.activeSelf
