@@ -65,8 +65,12 @@ public static class Host
             case "up": case "down": case "left": case "right": case "o": case "a": case "u": case "y":
                 InputControl control = Button(w[0]);
                 control.SetState(true);
+                if (w[0] == "o")
+                    Input.PressKey(KeyCode.JoystickButton0);
                 Engine.Step();
                 control.SetState(false);
+                if (w[0] == "o")
+                    Input.ReleaseKey(KeyCode.JoystickButton0);
                 Engine.Run(0.2f);
                 break;
             case "hold":
@@ -105,6 +109,8 @@ public static class Host
                 GameObject target = GameObject.Find(w[1]);
                 if (!target)
                     output.AppendLine(w[1] + ": not found (or not active)");
+                else if (w.Length > 2 && target.GetComponent<UISlider>())
+                    target.GetComponent<UISlider>().Drag(Number(w[2]));
                 else if (w.Length > 2)
                 {
                     Vector3 position = target.transform.localPosition;

@@ -97,10 +97,11 @@ public static class Scenes
         Make("ScoresManager", null, 0, 0, typeof(ScoresManager));
 
         string[] mainNames = { "PLAY", "BUY", "CONF", "CREDITS", "EXIT" };
+        string[] mainMessages = { "GoToLevelSelection", "GoToBuy", "GoToConf", "GoToCredits", "ShowExitDialog" };
         var main = new UIButtonKeys[5];
         for (int i = 0; i < 5; i++)
         {
-            main[i] = Button<UIButtonKeys>(mainNames[i], null, -1f, 13.5f - 0.7f * i);
+            main[i] = Button<UIButtonKeys>(mainNames[i], null, -1f, 13.5f - 0.7f * i, menu, mainMessages[i]);
             GameObject label = Make(mainNames[i] + "_text", main[i].gameObject, 0, 0, typeof(TextMesh));
             label.GetComponent<TextMesh>().text = mainNames[i];
             main[i].gameObject.AddComponent<scaleOnSelect>().target = label;
@@ -158,7 +159,7 @@ public static class Scenes
             if (i > 0)
                 Link(optionKeys[i - 1], optionKeys[i]);
         }
-        optionKeys[5] = Button<UIButtonKeys>("BACK", null, -0.85f, 18f);
+        optionKeys[5] = Button<UIButtonKeys>("BACK", null, -0.85f, 18f, menu, "SaveOptionsAndGoToStart");
         Link(optionKeys[4], optionKeys[5]);
         ui.fpsSlider = optionSliders[0];
         ui.graphicSlider = optionSliders[1];
@@ -166,7 +167,7 @@ public static class Scenes
         ui.brightnessSlider = optionSliders[3];
         ui.sfxSlider = optionSliders[4];
 
-        Button<UIButtonKeys>("CREDITSBACK", null, -15.82f, 12f);
+        Button<UIButtonKeys>("CREDITSBACK", null, -15.82f, 12f, menu, "GoToStart");
         Make("CREDITSBACK_arrow", null, -15.82f, 12f, typeof(Renderer));
         ui.creditsText = Make<TextMesh>("CreditsText", null, -15.82f, 13.3f);
 
@@ -174,8 +175,8 @@ public static class Scenes
         var plate = Make<UIButtonKeysLevelSelection>("MENU_numPlayersPlate", null, -0.85f, 1.5f);
         Make<TextMesh>("NumOfPlayers_text", plate.gameObject, 0, 0).text = "1 PLAYER";
         Make("MultiplayerNotice", null, -0.85f, 1f);
-        var start = Button<UIButtonKeysLevelSelection>("START", null, 3.5f, 4.5f);
-        var backLS = Button<UIButtonKeysLevelSelection>("BACK_LS", null, 3.5f, 3.5f);
+        var start = Button<UIButtonKeysLevelSelection>("START", null, 3.5f, 4.5f, menu, "LoadLevel");
+        var backLS = Button<UIButtonKeysLevelSelection>("BACK_LS", null, 3.5f, 3.5f, menu, "GoToStart");
         start.selectOnUp = start.selectOnDown = backLS;
         backLS.selectOnUp = backLS.selectOnDown = start;
         var locks = new UIButtonKeysLevelSelection[29];

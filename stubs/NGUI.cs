@@ -6,7 +6,8 @@ public class UICamera : MonoBehaviour
 {
     public bool useKeyboard, useController;
 
-    static GameObject mSel;
+    static GameObject mSel, mPressed;
+    static int mFrame;
 
     public static GameObject selectedObject
     {
@@ -19,6 +20,22 @@ public class UICamera : MonoBehaviour
                 mSel = value;
                 if (mSel != null) Notify(mSel, "OnSelect", true);
             }
+        }
+    }
+
+    // With useController, the pad's submit button (joystick button 0) presses the selected object, and its release
+    // sends OnClick to it if it is still the selected one. Once a frame, whichever UICamera runs, and before the
+    // scripts' Update: the press goes to the object that was selected when the button went down.
+    void FixedUpdate()
+    {
+        if (!useController || mFrame == Time.frameCount) return;
+        mFrame = Time.frameCount;
+        if (Input.GetKeyDown(KeyCode.JoystickButton0))
+            mPressed = mSel;
+        if (Input.GetKeyUp(KeyCode.JoystickButton0))
+        {
+            if (mPressed != null && mPressed == mSel) Notify(mPressed, "OnClick", null);
+            mPressed = null;
         }
     }
 
@@ -90,16 +107,21 @@ public class UISlider : MonoBehaviour
         }
     }
 
+    // A drag (the host's) or a key: the new value, sent to eventReceiver's functionName when it changed.
+    public void Drag(float value)
+    {
+        float before = sliderValue;
+        sliderValue = value;
+        if (sliderValue != before && eventReceiver != null)
+            eventReceiver.SendMessage(functionName, sliderValue, SendMessageOptions.DontRequireReceiver);
+    }
+
     void OnKey(KeyCode key)
     {
         if (!enabled || !NGUITools.GetActive(gameObject)) return;
         float step = numberOfSteps > 1 ? 1f / (numberOfSteps - 1) : 0.125f;
-        float before = sliderValue;
-        if (key == KeyCode.LeftArrow) sliderValue = before - step;
-        else if (key == KeyCode.RightArrow) sliderValue = before + step;
-        else return;
-        if (sliderValue != before && eventReceiver != null)
-            eventReceiver.SendMessage(functionName, sliderValue, SendMessageOptions.DontRequireReceiver);
+        if (key == KeyCode.LeftArrow) Drag(sliderValue - step);
+        else if (key == KeyCode.RightArrow) Drag(sliderValue + step);
     }
 }
 

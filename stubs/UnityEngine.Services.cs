@@ -18,18 +18,22 @@ namespace UnityEngine
     public static class Input
     {
         private static string[] joystickNames = new string[0];
+        private static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
         private static readonly HashSet<KeyCode> keysUp = new HashSet<KeyCode>();
         public static Touch[] touches = new Touch[0];
 
         public static string[] GetJoystickNames() { return joystickNames; }
+        public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return keysUp.Contains(key); }
 
-        // Host: the pads connected, a key released in the next frame.
+        // Host: the pads connected, a key pressed or released in the next frame.
         public static void SetJoystickNames(params string[] names) { joystickNames = names; }
+        public static void PressKey(KeyCode key) { keysDown.Add(key); }
         public static void ReleaseKey(KeyCode key) { keysUp.Add(key); }
 
         internal static void EndFrame()
         {
+            keysDown.Clear();
             keysUp.Clear();
             touches = new Touch[0];
         }

@@ -96,7 +96,7 @@ namespace UnityEngine
         public static float value { get { return (float)generator.NextDouble(); } }
     }
 
-    public enum KeyCode { None, Escape, UpArrow, DownArrow, LeftArrow, RightArrow }
+    public enum KeyCode { None, Escape, UpArrow, DownArrow, LeftArrow, RightArrow, JoystickButton0 }
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
     public enum PlayMode { StopSameLayer, StopAll }
     public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }

@@ -112,7 +112,9 @@ public class JobTests
         Assert.Null(Find("noButton"));
         Run("down", "down", "down", "down", "o");
         Assert.Equal("noButton", Selected);
-        Run("click yesButton");
+        Run("o");
+        Assert.Equal("PLAY", Selected);
+        Run("down", "down", "down", "down", "o", "wait 0.5", "left", "o");
         Assert.True(Engine.quit);
     }
 

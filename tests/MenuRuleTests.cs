@@ -47,6 +47,21 @@ public class MenuRuleTests
     }
 
     [Fact]
+    public void PhoneMenu_ATapDoesWhatOWould_AndADraggedSliderIsSaved()
+    {
+        Fresh();
+        Start("Main_Menu", "0");
+        Run("wait 1.5", "click CONF", "drag SFX_Slider 0.5", "click BACK");
+        Assert.Equal("PLAY", Selected);
+        Assert.Equal(0.5f, AudioListener.volume);
+        Assert.Equal(0.5f, PlayerPrefs.GetFloat("sfxLevel"));
+        Run("click PLAY");
+        Assert.Equal("START", Selected);
+        Run("click START");
+        Assert.Equal("Level_01", Application.loadedLevelName);
+    }
+
+    [Fact]
     public void ScoresManager_SubmitsTwoPlayerTimesToBoardsAboveTwentyEight_AndMarksThemSubmitted()
     {
         Fresh(("isOnline", 1), ("currentLevel", 3), ("Level_03_bestScore2P", 40), ("Level_03_bestScoreName2P", "ANA"),
