@@ -34,7 +34,7 @@ public class UICamera : MonoBehaviour
             mPressed = mSel;
         if (Input.GetKeyUp(KeyCode.JoystickButton0))
         {
-            if (mPressed != null && mPressed == mSel) Notify(mPressed, "OnClick", null);
+            if (mPressed == mSel) Notify(mPressed, "OnClick", null);
             mPressed = null;
         }
     }
