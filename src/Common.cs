@@ -24,6 +24,7 @@ public class Common : MonoBehaviour
         InControl.InputManager.Setup();
         var androidJavaClass = new AndroidJavaClass("android.os.Build");
         var manufacturer = androidJavaClass.GetStatic<String>("MANUFACTURER");
+        androidJavaClass.Dispose();
         if (OuyaSDK.IsOUYA())
             platform = "OUYA";
         else if (SystemInfo.deviceModel.ToUpper().Contains("AFT") && manufacturer == "Amazon")

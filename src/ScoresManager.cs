@@ -26,6 +26,7 @@ public class ScoresManager : MonoBehaviour
     }
 	
 	public virtual void OnEnable () {
+        if (instance != this) return;
         CBManager.instance.OnLeaderboardLoaded = new CBManager.LeaderboardLoadedHandler(this.OnLeaderboardLoaded);
         CBManager.instance.OnLeaderboardHighscore = new CBManager.LeaderboardHighscoreHandler(this.OnLeaderboardGetHighscore);
         CBManager.instance.OnLeaderboardScore = new CBManager.LeaderboardScoreHandler(this.OnLeaderboardSaveScore);
@@ -80,7 +81,6 @@ public class ScoresManager : MonoBehaviour
                         numPlayers)
                 );
             
-                PlayerPrefs.SetString("Level_" + levelAsString + "_submitted" + numPlayers + "P", "yes");
                 currentLevel++;
         
                 if (currentLevel <= 56)
@@ -107,10 +107,6 @@ public class ScoresManager : MonoBehaviour
                     PlayerPrefs.GetInt("offlineData_Level"),
                     PlayerPrefs.GetInt("offlineData_numPlayers"))
             );
-
-            PlayerPrefs.DeleteKey("offlineData_Name");
-            PlayerPrefs.DeleteKey("offlineData_Score");
-            PlayerPrefs.DeleteKey("offlineData_Level");
         }
     }
     	
@@ -131,8 +127,19 @@ public class ScoresManager : MonoBehaviour
         CBManager.instance.LeaderboardHighscore(leaderboard, CBLeaderboardInterval.ALLTIME , 1);
 	}
 	
+    // The answer to the last score sent: only then is it marked submitted, or taken out of the offline data.
     public virtual void OnLeaderboardSaveScore(bool success, string error) {
-        if (success) {}
+        if (success) {
+            int numPlayers = (desiredLeaderboardID > 28) ? 2 : 1;
+            string level = "Level_" + (desiredLeaderboardID - 28 * (numPlayers - 1)).ToString("00");
+            if (PlayerPrefs.GetInt(level + "_bestScore" + numPlayers + "P").ToString() == playerScore)
+                PlayerPrefs.SetString(level + "_submitted" + numPlayers + "P", "yes");
+            if (PlayerPrefs.GetInt("offlineData_Score").ToString() == playerScore) {
+                PlayerPrefs.DeleteKey("offlineData_Name");
+                PlayerPrefs.DeleteKey("offlineData_Score");
+                PlayerPrefs.DeleteKey("offlineData_Level");
+            }
+        }
     }
 
     public virtual void OnLeaderboardGetHighscore(CBLeaderboardScore [] scores, int count, int pagesCount, string error) {

@@ -43,9 +43,16 @@ public class CBManager
 
     public Dictionary<int, List<CBLeaderboardScore>> boards = new Dictionary<int, List<CBLeaderboardScore>>();
     public List<string> news = new List<string>();
+    // A test's own: while set, every score sent fails with this error and is not stored.
+    public string error;
 
     public void LeaderboardScore(int leaderboardId, string score, string userName)
     {
+        if (error != null)
+        {
+            if (OnLeaderboardScore != null) OnLeaderboardScore(false, error);
+            return;
+        }
         List<CBLeaderboardScore> board;
         if (!boards.TryGetValue(leaderboardId, out board))
         {

@@ -190,6 +190,7 @@ namespace UnityEngine
         internal int resumeFrame;
         internal float resumeTime;
         internal Coroutine waitFor;
+        internal WWW www;
         internal bool done;
     }
 
@@ -351,7 +352,7 @@ namespace UnityEngine
             foreach (Coroutine co in coroutines.ToList())
                 if (!Live(co.owner))
                     co.done = true;
-                else if (co.resumeFrame <= Time.frameCount && co.resumeTime <= Time.time + 0.0001f && (co.waitFor == null || co.waitFor.done))
+                else if (co.resumeFrame <= Time.frameCount && co.resumeTime <= Time.time + 0.0001f && (co.waitFor == null || co.waitFor.done) && (co.www == null || co.www.isDone))
                     Resume(co);
             coroutines.RemoveAll(co => co.done);
             foreach (Invocation i in invokes.OrderBy(i => i.at).ToList())
@@ -485,6 +486,7 @@ namespace UnityEngine
             co.resumeFrame = Time.frameCount + 1;
             co.resumeTime = current is WaitForSeconds ? Time.time + ((WaitForSeconds)current).seconds : 0f;
             co.waitFor = current as Coroutine;
+            co.www = current as WWW;
         }
 
         private static IEnumerable<Transform> Descendants(Transform t)

@@ -1,9 +1,11 @@
-// Stand-in for Unity 4's UnityEngine (the engine): time, input, PlayerPrefs, the application and the device's
-// plain values. Only what the game's scripts call, plus the setters the host needs.
+// Stand-in for Unity 4's UnityEngine (the engine): time, input, PlayerPrefs, the application, web requests (WWW)
+// and the device's plain values. Only what the game's scripts call, plus the setters the host needs.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using System.Net;
+using System.Threading.Tasks;
 
 namespace UnityEngine
 {
@@ -129,9 +131,26 @@ namespace UnityEngine
         public static void Log(object message) { lines.Add(Convert.ToString(message, CultureInfo.InvariantCulture)); }
     }
 
+    // Unity's WWW: the request runs in the background through .NET's WebClient (so the process's web proxy applies);
+    // a coroutine that yields it resumes once it is done.
+    public sealed class WWW
+    {
+        private readonly Task<string> request;
+
+        public WWW(string url)
+        {
+            request = Task.Run(() => { using (var client = new WebClient()) return client.DownloadString(url); });
+        }
+
+        public bool isDone { get { return request.IsCompleted; } }
+
+        // null unless the request failed.
+        public string error { get { return request.IsFaulted ? request.Exception.GetBaseException().Message : null; } }
+    }
+
     // As on an Android device that reports what the host set: android.os.Build's MANUFACTURER and the package
     // manager's system features; default values elsewhere, an empty object where one is asked for.
-    public class AndroidJavaObject
+    public class AndroidJavaObject : IDisposable
     {
         // Host: what the device reports.
         public static string manufacturer = "";
@@ -145,6 +164,8 @@ namespace UnityEngine
                 return (T)(object)systemFeatures.Contains((string)args[0]);
             return Default<T>();
         }
+
+        public void Dispose() { }
     }
 
     public class AndroidJavaClass : AndroidJavaObject

@@ -19,6 +19,7 @@ public static class Game
         Host.Run("device Android");
         CBManager.instance.boards.Clear();
         CBManager.instance.news.Clear();
+        CBManager.instance.error = null;
         WebRequest.DefaultWebProxy = null;
         foreach (var (key, value) in prefs)
         {
@@ -59,22 +60,26 @@ public static class Game
         return (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
     }
 
+    private static TcpListener proxy;
+
     // A web proxy on this machine that answers every request: the menu's connection check is then online.
-    public static void Online()
+    // A stalled one takes the requests and never answers.
+    public static void Online(bool stalled = false)
     {
-        var listener = new TcpListener(IPAddress.Loopback, 0);
+        var listener = proxy = new TcpListener(IPAddress.Loopback, 0);
         listener.Start();
-        new Thread(() =>
-        {
-            while (true)
-                using (TcpClient client = listener.AcceptTcpClient())
-                {
-                    NetworkStream s = client.GetStream();
-                    s.Read(new byte[4096], 0, 4096);
-                    byte[] answer = Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: 0\r\nConnection: close\r\n\r\n");
-                    s.Write(answer, 0, answer.Length);
-                }
-        }) { IsBackground = true }.Start();
+        if (!stalled)
+            new Thread(() =>
+            {
+                while (true)
+                    using (TcpClient client = listener.AcceptTcpClient())
+                    {
+                        NetworkStream s = client.GetStream();
+                        s.Read(new byte[4096], 0, 4096);
+                        byte[] answer = Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: 0\r\nConnection: close\r\n\r\n");
+                        s.Write(answer, 0, answer.Length);
+                    }
+            }) { IsBackground = true }.Start();
         WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port);
     }
 }

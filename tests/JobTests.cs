@@ -270,6 +270,12 @@ public class JobTests
         Run("wait 2");
         Assert.Equal(0f, Position("WhiteBot").x);
         Assert.Equal(1000f, Energy("WhiteBot"));
+
+        // The ragdoll takes the pose of the robot that died, not of the other one.
+        Find("BlackBot/robot/Armature/Root").transform.localPosition = new Vector3(0f, 0.3f, 0f);
+        Teleport("BlackBot", -36f);
+        Run("wait 0.1");
+        Assert.Equal(0.3f, Find("ragdoll(Clone)/robot/Armature/Root").transform.localPosition.y);
     }
 
     [Fact]
@@ -305,12 +311,13 @@ public class JobTests
     {
         Fresh();
         Start("Level_05");
+        Find("piston").GetComponent<PistonControl>().endY = -3f;
         Teleport("WhiteBot", -31f);
         Run("wait 1");
         Assert.Equal(7.4f, Position("piston").y, 3);
         Assert.NotEqual(0f, Find("piston_cog1").transform.eulerAngles.z);
         Assert.NotEqual(0f, Find("engranaje").transform.eulerAngles.z);
-        Assert.Equal(0.3f, Find("PistonBar").GetComponent<UISlider>().sliderValue, 2);
+        Assert.Equal(0.6f, Find("PistonBar").GetComponent<UISlider>().sliderValue, 2);
         Assert.Equal("plataformaMovil", Find("WhiteBot").transform.parent.parent.name);
         Assert.True(Position("WhiteBot").x > -30.5f);
         Run("wait 4");

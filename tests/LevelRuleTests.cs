@@ -243,9 +243,14 @@ public class LevelRuleTests
         Assert.Contains("Exploding...", Debug.lines);
 
         Vector3 c = cam.transform.position;
+        TouchButton button = Find("JumpButton").GetComponent<TouchButton>();
+        button.autoFire = true;
         Input.touches = new[] { new Touch { phase = TouchPhase.Began, position = new Vector2((0f - c.x) * 100f + cam.pixelWidth / 2, (-5f - c.y) * 100f + cam.pixelHeight / 2) } };
         Engine.Step();
-        Assert.True(Find("JumpButton").GetComponent<TouchButton>().IsPressed());
+        Assert.True(button.IsPressed());
+        Input.touches = new[] { new Touch { phase = TouchPhase.Ended } };
+        Engine.Step();
+        Assert.False(button.IsPressed());
 
         Player_SfxControl sfx = Find("WhiteBot/robot").GetComponent<Player_SfxControl>();
         sfx.PlayFootstep();

@@ -1,4 +1,6 @@
+using System.Diagnostics;
 using System.Linq;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 using static Game;
@@ -65,9 +67,18 @@ public class MenuRuleTests
     public void ScoresManager_SubmitsTwoPlayerTimesToBoardsAboveTwentyEight_AndMarksThemSubmitted()
     {
         Fresh(("isOnline", 1), ("currentLevel", 3), ("Level_03_bestScore2P", 40), ("Level_03_bestScoreName2P", "ANA"),
-            ("Level_03_submitted2P", "no"), ("Level_02_bestScore1P", 30), ("Level_02_submitted1P", "yes"));
+            ("Level_03_submitted2P", "no"), ("Level_02_bestScore1P", 30), ("Level_02_submitted1P", "yes"),
+            ("offlineData_Name", "BOB"), ("offlineData_Score", 55), ("offlineData_Level", 5), ("offlineData_numPlayers", 1));
         Online();
+        // A failed submission stays to be sent again: the best time unmarked, the offline time kept.
+        CBManager.instance.error = "timeout";
         Start("Main_Menu", "2");
+        Assert.Equal("no", PlayerPrefs.GetString("Level_03_submitted2P"));
+        Assert.Equal(55, PlayerPrefs.GetInt("offlineData_Score"));
+        CBManager.instance.error = null;
+        Run("load Main_Menu");
+        Assert.Equal("BOB", CBManager.instance.boards[5].Single().user.username);
+        Assert.False(PlayerPrefs.HasKey("offlineData_Score"));
         Assert.Equal("ANA", CBManager.instance.boards[31].Single().user.username);
         Assert.False(CBManager.instance.boards.ContainsKey(2));
         Assert.Equal("yes", PlayerPrefs.GetString("Level_03_submitted2P"));
@@ -75,6 +86,9 @@ public class MenuRuleTests
         Run("wait 1", "o", "wait 1.5", "left", "o");
         Assert.Equal("00:40 - ANA", Text("topScore1"));
         Assert.Equal("00:40 - ANA", Text("topScoreYOU"));
+        // The scores came through the menu's first ScoresManager, not the second menu's copy: its coroutine ends.
+        Run("wait 1");
+        Assert.Equal(1f, Find("LevelSelector").transform.localScale.x);
     }
 
     [Fact]
@@ -163,10 +177,25 @@ public class MenuRuleTests
     {
         Fresh(("isOnline", 1), ("currentLevel", 2));
         Start("Main_Menu");
-        Assert.Equal(0, PlayerPrefs.GetInt("isOnline"));
         Assert.Equal("NO DATA", Text("topScore1"));
+        // The check's answer comes in the background, a frame after it is in.
+        for (int i = 0; i < 200 && PlayerPrefs.GetInt("isOnline") == 1; i++)
+        {
+            Thread.Sleep(10);
+            Engine.Step();
+        }
+        Assert.Equal(0, PlayerPrefs.GetInt("isOnline"));
         Run("wait 1", "o", "wait 1.5", "left", "left");
         Assert.Equal("lock_01", Selected);
         Assert.Equal("OFFLINE", Text("topScore1"));
+
+        // A stalled network holds up nothing.
+        Fresh();
+        Online(stalled: true);
+        var clock = Stopwatch.StartNew();
+        Start("Main_Menu");
+        Run("wait 6", "down");
+        Assert.Equal("BUY", Selected);
+        Assert.True(clock.ElapsedMilliseconds < 5000);
     }
 }

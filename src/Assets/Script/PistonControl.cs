@@ -53,7 +53,7 @@ public class PistonControl : MonoBehaviour {
 				cog2.transform.eulerAngles = _temp_angle2;
 				
 				//NGUI progressbar control
-				pistonGUI.sliderValue = 1-(endY-transform.localPosition.y)/startY;
+				pistonGUI.sliderValue = 1-(endY-transform.localPosition.y)/(endY-startY);
 				
 			} else {
 				Debug.Log("Piston FINISHED");

@@ -40,8 +40,10 @@ public class TouchButton : MonoBehaviour {
 			        }
 			    }
 			    else if(touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled){
-			        if(touch.fingerId == touchID)
+			        if(touch.fingerId == touchID){
 			            registerTouch = true;
+			            isTouching = false;
+			        }
 			    }
 			}
 	}

@@ -1043,8 +1043,7 @@ public class PlayerControl : MonoBehaviour
             child.localRotation = originalChild.localRotation;
             MatchPose(
                 child
-            ,   GameObject.Find(original.name + "/" + child.name)
-                            .transform
+            ,   originalChild
             );
         }
     }
@@ -1071,7 +1070,7 @@ public class PlayerControl : MonoBehaviour
                         bot3Dmodel.animation["plug_in"].speed = 1f;
                         bot3Dmodel.animation.CrossFade("plug_in", 0.25f);
                         isPlugged = true;
-                        yield return new WaitForSeconds(bot3Dmodel.animation["plug_in"].time + 0.15f);
+                        yield return new WaitForSeconds(bot3Dmodel.animation["plug_in"].length + 0.15f);
                         if (isPlugged)
                         {
                             plugA.renderer.enabled = false;
@@ -1615,6 +1614,7 @@ public class PlayerControl : MonoBehaviour
                             )
                             .Ease(EaseType.EaseOutQuint)
             );
+            yield return new WaitForSeconds(0.25f);
             HOTween.To(
                     hit.transform
                 ,   0.25f
@@ -1629,7 +1629,7 @@ public class PlayerControl : MonoBehaviour
                             )
                             .Ease(EaseType.EaseOutQuint)
             );
-            yield return new WaitForSeconds(0.5f);
+            yield return new WaitForSeconds(0.25f);
             Object.Destroy(hit.gameObject);
         }
     }

@@ -122,6 +122,7 @@ public class MainMenu_UiControl : MonoBehaviour, OuyaSDK.IMenuButtonUpListener, 
 		QualitySettings.vSyncCount = 0;
 		var androidJavaClass = new AndroidJavaClass("android.os.Build");
 		var manufacturer = androidJavaClass.GetStatic<String>("MANUFACTURER");
+		androidJavaClass.Dispose();
 		if (OuyaSDK.IsOUYA()) {
 			platform = "OUYA";
 			presetFpsLevel = 0;
@@ -770,6 +771,7 @@ public class MainMenu_UiControl : MonoBehaviour, OuyaSDK.IMenuButtonUpListener, 
 	}
 
 	public virtual IEnumerator ShowScores(int _level, CBLeaderboardScore[] _scores, String _error) {
+		var numPlayers = (_level > 28) ? 2 : 1;
 		if (_level > 28) _level -= 28;
 		if ((_error == null || _error == string.Empty)) {
 			if (_scores.Length >= 1) {
@@ -808,7 +810,7 @@ public class MainMenu_UiControl : MonoBehaviour, OuyaSDK.IMenuButtonUpListener, 
 			topScore3_userName[numPlayers, _level - 1] = string.Empty;
 			topScore3_score[numPlayers, _level - 1] = string.Empty;
 		}
-		if (_level == UnityBuiltins.parseInt(selectedLevel)) {
+		if (_level == UnityBuiltins.parseInt(selectedLevel) && numPlayers == this.numPlayers) {
 			if (topScore1_score[numPlayers, UnityBuiltins.parseInt(_level) - 1] != string.Empty) {
 				var score1 = UnityBuiltins.parseInt(topScore1_score[numPlayers, UnityBuiltins.parseInt(_level) - 1].ToString());
 				(topScore1 as TextMesh).text = (String) (String.Format("{0:00}:{1:00}", Mathf.Floor(score1 / 60), Mathf.Floor(score1 % 60)) + " - " + topScore1_userName[numPlayers, UnityBuiltins.parseInt(_level) - 1]);
@@ -959,6 +961,7 @@ public class MainMenu_UiControl : MonoBehaviour, OuyaSDK.IMenuButtonUpListener, 
 		}
 		if (platform == "OUYA" || platform == "AMAZONSB" || platform == "GAMESTICK") {
 			graphicLevel = 1;
+			ChangeQualitySettings();
 		} else {
 			if (PlayerPrefs.HasKey("graphicLevel")) {
 				graphicLevel = (float) PlayerPrefs.GetFloat("graphicLevel");
@@ -1139,7 +1142,13 @@ public class MainMenu_UiControl : MonoBehaviour, OuyaSDK.IMenuButtonUpListener, 
 	}
 
 	virtual public void CheckConnection() {
-		if (CheckForInternetConnection()) {
+		StartCoroutine(CheckForInternetConnection());
+	}
+
+	virtual public IEnumerator CheckForInternetConnection() {
+		var www = new WWW("http://www.google.com");
+		yield return www;
+		if (www.error == null) {
 			if (!isOnline) {
 				isOnline = true;
 				LoadTopScores(UnityBuiltins.parseInt(selectedLevel));
@@ -1150,21 +1159,6 @@ public class MainMenu_UiControl : MonoBehaviour, OuyaSDK.IMenuButtonUpListener, 
 		} else {
 			isOnline = false;
 			PlayerPrefs.SetInt("isOnline", 0);
-		}
-	}
-
-	virtual public bool CheckForInternetConnection() {
-		WebClient client = null;
-		Stream stream = null;
-		try {
-			client = new WebClient();
-			stream = client.OpenRead("http://www.google.com");
-			return true;
-		} catch (Exception) {
-			return false;
-		} finally {
-			if (client != null) client.Dispose();
-			if (stream != null) stream.Dispose();
 		}
 	}
 
