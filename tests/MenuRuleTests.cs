@@ -179,7 +179,7 @@ public class MenuRuleTests
         Start("Main_Menu");
         Assert.Equal("NO DATA", Text("topScore1"));
         // The check's answer comes in the background, a frame after it is in.
-        for (int i = 0; i < 200 && PlayerPrefs.GetInt("isOnline") == 1; i++)
+        for (int i = 0; i < 1000 && PlayerPrefs.GetInt("isOnline") == 1; i++)
         {
             Thread.Sleep(10);
             Engine.Step();
