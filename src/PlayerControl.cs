@@ -130,10 +130,7 @@ public class PlayerControl : MonoBehaviour
         airTime = 0f;
         panelPluginPoint = GameObject.Find("PanelPluginPoint");
         Vector3 localPosition = panelPluginPoint.transform.localPosition;
-        float y = localPosition.y - 250f;
-        Vector3 localPosition2 = panelPluginPoint.transform.localPosition;
-        Vector3 val;
-        panelPluginPoint.transform.localPosition = val = new Vector3(localPosition2.x, y, localPosition2.z);
+        panelPluginPoint.transform.localPosition = new Vector3(localPosition.x, localPosition.y - 250f, localPosition.z);
         panelPluginPointShown = false;
         exploder = (ExploderObject)GameObject.Find("Exploder").GetComponent(typeof(ExploderObject));
     }
@@ -156,14 +153,6 @@ public class PlayerControl : MonoBehaviour
     public virtual void Update()
     {
         HandleInput();
-        float num;
-        Vector3 localPosition2;
-        float targetVal;
-        Vector3 localPosition3;
-        float targetVal2;
-        Vector3 localPosition4;
-        int newScaleVal;
-        Vector3 localScale;
         if (isActive && canMove)
         {
             movingDirection.x = intendedDirection.x;
@@ -201,14 +190,14 @@ public class PlayerControl : MonoBehaviour
             {
                 movingDirection.x *= 1.5f;
             }
-            num = Mathf.MoveTowards(
+            float shadowZ = Mathf.MoveTowards(
                     botShadow.transform.position.z
                 ,   0f
                 ,   0.5f * Time.deltaTime
             );
-            localPosition2 = botShadow.transform.position;
-            localPosition2.z = num;
-            botShadow.transform.position = localPosition2;
+            Vector3 shadowPosition = botShadow.transform.position;
+            shadowPosition.z = shadowZ;
+            botShadow.transform.position = shadowPosition;
             botShadowProjector.aspectRatio = Mathf.MoveTowards(
                     botShadowProjector.aspectRatio
                 ,   1f
@@ -234,22 +223,22 @@ public class PlayerControl : MonoBehaviour
             }
             if (isPlugged)
             {
-                targetVal = Mathf.MoveTowards(
+                float botX = Mathf.MoveTowards(
                         transform.position.x
                     ,   currentChargingPoint.position.x
                     ,   5f * Time.deltaTime
                 );
-                localPosition3 = transform.position;
-                localPosition3.x = targetVal;
-                transform.position = localPosition3;
-                targetVal2 = Mathf.MoveTowards(
+                Vector3 position = transform.position;
+                position.x = botX;
+                transform.position = position;
+                float shadowZ = Mathf.MoveTowards(
                         botShadow.transform.position.z
                     ,   0.25f
                     ,   0.5f * Time.deltaTime
                 );
-                localPosition4 = botShadow.transform.position;
-                localPosition4.z = targetVal2;
-                botShadow.transform.position = localPosition4;
+                Vector3 shadowPosition = botShadow.transform.position;
+                shadowPosition.z = shadowZ;
+                botShadow.transform.position = shadowPosition;
                 botShadowProjector.aspectRatio = Mathf.MoveTowards(
                         botShadowProjector.aspectRatio
                     ,   2f
@@ -350,9 +339,8 @@ public class PlayerControl : MonoBehaviour
         {
             if (movingDirection.x != 0f)
             {
-                newScaleVal = ((!(movingDirection.x > 0f)) ? (-1) : 1);
-                localScale = bot3Dmodel.localScale;
-                localScale.z = newScaleVal;
+                Vector3 localScale = bot3Dmodel.localScale;
+                localScale.z = (movingDirection.x > 0f) ? 1 : -1;
                 bot3Dmodel.localScale = localScale;
             }
         }
@@ -408,7 +396,7 @@ public class PlayerControl : MonoBehaviour
                 energySprite.enabled = true;
             }
         }
-        energyBar.sliderValue = (energyBar.sliderValue - 0f) * 0.582f / 1f + 0.329f;
+        energyBar.sliderValue = energyBar.sliderValue * 0.582f + 0.329f;
         StartCoroutine(Apply_gravity());
         movingDirection.x = Mathf.Clamp(movingDirection.x, -10f, 10f);
         player.Move(movingDirection * Time.deltaTime);
@@ -581,7 +569,7 @@ public class PlayerControl : MonoBehaviour
             {
                 if (isSliding)
                 {
-                    movingDirection.y = 0f - slidingNormal.y;
+                    movingDirection.y = -slidingNormal.y;
                     if (slidingNormal.x >= 0f)
                     {
                         movingDirection.x = 1f - slidingNormal.x;
@@ -593,16 +581,14 @@ public class PlayerControl : MonoBehaviour
                     movingDirection *= 30f;
                     if (slidingNormal.x > 0f)
                     {
-                        int newScaleVal = 1;
                         Vector3 localScale = bot3Dmodel.localScale;
-                        localScale.z = newScaleVal;
+                        localScale.z = 1;
                         bot3Dmodel.localScale = localScale;
                     }
                     if (slidingNormal.x < 0f)
                     {
-                        int newScaleVal2 = -1;
                         Vector3 localScale2 = bot3Dmodel.localScale;
-                        localScale2.z = newScaleVal2;
+                        localScale2.z = -1;
                         bot3Dmodel.localScale = localScale2;
                     }
                 }
@@ -614,9 +600,9 @@ public class PlayerControl : MonoBehaviour
             if (isInAirStream)
             {
                 movingDirection.y += airStreamUpForce * (Time.deltaTime / 2f);
-                if (movingDirection.y < (0f - airStreamUpForce) / 6f)
+                if (movingDirection.y < -airStreamUpForce / 6f)
                 {
-                    movingDirection.y = (0f - airStreamUpForce) / 6f;
+                    movingDirection.y = -airStreamUpForce / 6f;
                 }
             }
         }
@@ -650,13 +636,13 @@ public class PlayerControl : MonoBehaviour
             }
             if (!isSliding && !isFalling && !isJumping && !isHanging && !isInAirStream)
             {
-                if (movingDirection.y < (0f - botWeight))
+                if (movingDirection.y < -botWeight)
                 {
                     movingDirection.y = movingDirection.y * 0.9f;
                 }
                 else
                 {
-                    movingDirection.y = 0f - botWeight;
+                    movingDirection.y = -botWeight;
                 }
             }
         }
@@ -689,13 +675,13 @@ public class PlayerControl : MonoBehaviour
                 movingDirection.x = movingDirection.x * -1f;
                 canMove = false;
                 isOnWall = false;
-                int num = 1;
+                int facing = 1;
                 if (movingDirection.x <= 0f)
                 {
-                    num = -1;
+                    facing = -1;
                 }
                 Vector3 localScale = bot3Dmodel.localScale;
-                localScale.z = num;
+                localScale.z = facing;
                 bot3Dmodel.localScale = localScale;
                 bot3Dmodel.animation.Rewind("jumpWall");
                 bot3Dmodel.animation.Play("jumpWall", PlayMode.StopAll);
@@ -713,9 +699,8 @@ public class PlayerControl : MonoBehaviour
                     canMove = false;
                     movingDirection.x = intendedDirection.x * 10f;
                     jumpPower = initialJumpPower;
-                    float num2 = bot3Dmodel.localScale.z * -1f;
                     Vector3 localScale2 = bot3Dmodel.localScale;
-                    localScale2.z = num2;
+                    localScale2.z *= -1f;
                     bot3Dmodel.localScale = localScale2;
                     bot3Dmodel.animation.Rewind("jumpWall");
                     bot3Dmodel.animation.Play("jumpWall", PlayMode.StopAll);
@@ -776,21 +761,15 @@ public class PlayerControl : MonoBehaviour
         transform.parent = null;
         if (bot3Dmodel.localScale.z == 1f)
         {
-            float x = transform.position.x - 0.05f;
-            Transform obj = transform;
             Vector3 position = transform.position;
-            float num = position.x = x;
-            Vector3 vector;
-            obj.position = vector = position;
+            position.x -= 0.05f;
+            transform.position = position;
         }
         if (bot3Dmodel.localScale.z == -1f)
         {
-            float x2 = transform.position.x + 0.05f;
-            Transform obj2 = transform;
-            Vector3 position2 = transform.position;
-            float num2 = position2.x = x2;
-            Vector3 vector2;
-            obj2.position = vector2 = position2;
+            Vector3 position = transform.position;
+            position.x += 0.05f;
+            transform.position = position;
         }
     }
 
@@ -814,7 +793,7 @@ public class PlayerControl : MonoBehaviour
             slideSFX.Stop();
         }
         movingDirection.y = jumpPower;
-        if (!(movingDirection.x <= 0f))
+        if (movingDirection.x > 0f)
         {
             HOTween.To(
                     transform
@@ -871,20 +850,17 @@ public class PlayerControl : MonoBehaviour
             energyBar.sliderValue = 0f;
             energySprite.enabled = false;
             isAlive = false;
-            string text = lastHurtingReason;
-            string text2;
-            switch (text)
+            switch (lastHurtingReason)
             {
                 default:
-                    if (text == "engranajeCuchillas")
+                    if (lastHurtingReason == "engranajeCuchillas")
                     {
                         deathReason = "COG_BLADES";
                     }
-                    else if (text == "sendingEnergy")
+                    else if (lastHurtingReason == "sendingEnergy")
                     {
                         deathReason = "SENDING_ENERGY";
-                        text2 = targetPlatform;
-                        if (!(text2 == "ANDROID"))
+                        if (targetPlatform != "ANDROID")
                         {
                             break;
                         }
@@ -900,8 +876,7 @@ public class PlayerControl : MonoBehaviour
                     break;
                 case "pinchos":
                     deathReason = "SPIKES";
-                    text2 = targetPlatform;
-                    if (!(text2 == "ANDROID"))
+                    if (targetPlatform != "ANDROID")
                     {
                         break;
                     }
@@ -912,8 +887,7 @@ public class PlayerControl : MonoBehaviour
                     break;
                 case "pinchos_moviles":
                     deathReason = "HIDDEN_SPIKES";
-                    text2 = targetPlatform;
-                    if (!(text2 == "ANDROID"))
+                    if (targetPlatform != "ANDROID")
                     {
                         break;
                     }
@@ -936,8 +910,7 @@ public class PlayerControl : MonoBehaviour
                     break;
                 case "Acid":
                     deathReason = "ACID";
-                    text2 = targetPlatform;
-                    if (!(text2 == "ANDROID"))
+                    if (targetPlatform != "ANDROID")
                     {
                         break;
                     }
@@ -971,24 +944,20 @@ public class PlayerControl : MonoBehaviour
             GA.API.Design.NewEvent("BOT_DIED:" + deathReason, 1f, gameObject.transform.position);
             if (lastHurtingReason == "filo" || lastHurtingReason == "machacadorDeathTrigger" || lastHurtingReason == "engranajeCuchillas")
             {
-                float x = transform.position.x;
                 Vector3 position = exploder.gameObject.transform.position;
-                position.x = x;
+                position.x = transform.position.x;
+                position.y = transform.position.y + 2f;
                 exploder.gameObject.transform.position = position;
-                float y = transform.position.y + 2f;
-                Vector3 position2 = exploder.gameObject.transform.position;
-                position2.y = y;
-                exploder.gameObject.transform.position = position2;
                 exploder.Explode((timeMS, state) => OnRobotExplosion(timeMS, state));
             }
             else
             {
                 GameObject ragdoll = (GameObject)Object.Instantiate(botRagdollPrefab, transform.position, transform.rotation);
                 Transform ragdollRobot = ragdoll.transform.Find("robot");
-                int newScaleVal = ((bot3Dmodel.localScale.z != 1f) ? (-180) : 0);
+                int angleY = (bot3Dmodel.localScale.z != 1f) ? -180 : 0;
                 Quaternion rotation = ragdoll.transform.rotation;
                 Vector3 eulerAngles = rotation.eulerAngles;
-                eulerAngles.y = newScaleVal;
+                eulerAngles.y = angleY;
                 rotation.eulerAngles = eulerAngles;
                 ragdoll.transform.rotation = rotation;
                 plugBragdoll = ragdollRobot.Find("plug_B");
@@ -1141,7 +1110,7 @@ public class PlayerControl : MonoBehaviour
         canMove = true;
         canJump = true;
         energyOutParticles.Stop();
-        if (!(bot3Dmodel.animation["sendEnergy"].time < bot3Dmodel.animation["sendEnergy"].length))
+        if (bot3Dmodel.animation["sendEnergy"].time >= bot3Dmodel.animation["sendEnergy"].length)
         {
             bot3Dmodel.animation["sendEnergy"].time = bot3Dmodel.animation["sendEnergy"].length;
         }
@@ -1186,7 +1155,7 @@ public class PlayerControl : MonoBehaviour
         canMove = true;
         canJump = true;
         energyInParticles.Stop();
-        if (!(bot3Dmodel.animation["sendEnergy"].time < bot3Dmodel.animation["sendEnergy"].length))
+        if (bot3Dmodel.animation["sendEnergy"].time >= bot3Dmodel.animation["sendEnergy"].length)
         {
             bot3Dmodel.animation["sendEnergy"].time = bot3Dmodel.animation["sendEnergy"].length;
         }
@@ -1202,11 +1171,7 @@ public class PlayerControl : MonoBehaviour
 
     public virtual bool IsReallyPluggedIn()
     {
-        return (
-            bot3Dmodel.animation["plug_in"].time > 0.35f
-            ?   true
-            :   false
-        );
+        return bot3Dmodel.animation["plug_in"].time > 0.35f;
     }
 
     public virtual void PluggedIn()
@@ -1224,7 +1189,7 @@ public class PlayerControl : MonoBehaviour
         {
             canMove = true;
             canJump = true;
-            if (!(bot3Dmodel.animation["plug_in"].time < bot3Dmodel.animation["plug_in"].length))
+            if (bot3Dmodel.animation["plug_in"].time >= bot3Dmodel.animation["plug_in"].length)
             {
                 bot3Dmodel.animation["plug_in"].time = bot3Dmodel.animation["plug_in"].length;
             }
@@ -1272,9 +1237,9 @@ public class PlayerControl : MonoBehaviour
     public virtual IEnumerator OnControllerColliderHit(ControllerColliderHit hit)
     {
         Rigidbody body = hit.rigidbody;
-        bool surfaceIsClimbable = ((Mathf.Abs(hit.normal.x) < slopeLimitNormalX) ? true : false);
-        bool surfaceIsFloor = ((hit.normal.y > 0f) ? true : false);
-        bool surfaceIsWall = ((hit.normal.y == 0f) ? true : false);
+        bool surfaceIsClimbable = Mathf.Abs(hit.normal.x) < slopeLimitNormalX;
+        bool surfaceIsFloor = hit.normal.y > 0f;
+        bool surfaceIsWall = hit.normal.y == 0f;
         if (surfaceIsFloor)
         {
             if (surfaceIsClimbable)
@@ -1325,7 +1290,7 @@ public class PlayerControl : MonoBehaviour
             }
             else
             {
-                if (!(hit.gameObject.tag != "Ramp"))
+                if (hit.gameObject.tag == "Ramp")
                 {
                     bool slopeIsDown = false;
                     if (bot3Dmodel.localScale.z == 1f)
@@ -1403,7 +1368,7 @@ public class PlayerControl : MonoBehaviour
             {
                 justGroundedMultiplier = 0f;
             }
-            float vertical_pushDir = ((hit.normal.y > 0.5f) ? (0f - botWeight + movingDirection.y * justGroundedMultiplier * Time.deltaTime) : 0f);
+            float vertical_pushDir = ((hit.normal.y > 0.5f) ? (-botWeight + movingDirection.y * justGroundedMultiplier * Time.deltaTime) : 0f);
             Vector3 pushDir = new Vector3(hit.moveDirection.x, vertical_pushDir, 0f);
             body.AddForceAtPosition(pushDir, hit.point, ForceMode.Impulse);
         }
@@ -1455,7 +1420,7 @@ public class PlayerControl : MonoBehaviour
             currentChargingPoint = hit.transform;
             if (panelPluginPoint != null)
             {
-                if (!(Application.loadedLevelName != "Level_01"))
+                if (Application.loadedLevelName == "Level_01")
                 {
                     if (!panelPluginPointShown)
                     {
@@ -1520,7 +1485,7 @@ public class PlayerControl : MonoBehaviour
                 Die();
             }
         }
-        if (!(hit.tag != "RedButton"))
+        if (hit.tag == "RedButton")
         {
             StartCoroutine(commonScript.OpenPrisonDoor());
             HOTween.To(
@@ -1538,7 +1503,7 @@ public class PlayerControl : MonoBehaviour
                             .Ease(EaseType.EaseOutCubic)
             );
         }
-        if (!(hit.tag != "Magnet"))
+        if (hit.tag == "Magnet")
         {
             if (!isMagnetized)
             {
@@ -1554,7 +1519,7 @@ public class PlayerControl : MonoBehaviour
                 lastHurtingReason = "Magnet";
             }
         }
-        if (!(hit.tag != "Finish"))
+        if (hit.tag == "Finish")
         {
             commonScript.SavedRobot(name);
             DeactivateControl();
@@ -1562,14 +1527,13 @@ public class PlayerControl : MonoBehaviour
             canJump = false;
             Object.Destroy(this.gameObject);
         }
-        if (!(hit.tag != "Treadmill"))
+        if (hit.tag == "Treadmill")
         {
             isOnTreadmill = true;
-            SlidingObjectControl treadmillScript = null;
-            treadmillScript = (SlidingObjectControl)hit.gameObject.GetComponentInChildren(typeof(SlidingObjectControl));
+            SlidingObjectControl treadmillScript = (SlidingObjectControl)hit.gameObject.GetComponentInChildren(typeof(SlidingObjectControl));
             treadmillSpeed = treadmillScript.GetSpeedForward();
         }
-        if (!(hit.tag != "Laser"))
+        if (hit.tag == "Laser")
         {
             botEnergy -= 125f;
             hit.gameObject.audio.Play();
@@ -1580,7 +1544,7 @@ public class PlayerControl : MonoBehaviour
             );
             lastHurtingReason = "Laser";
         }
-        if (!(hit.gameObject.name != "liquido"))
+        if (hit.gameObject.name == "liquido")
         {
             GA.API.Design.NewEvent(
                     "BOT_HURT:ACID"
@@ -1589,7 +1553,7 @@ public class PlayerControl : MonoBehaviour
             );
             lastHurtingReason = "Acid";
         }
-        if (!(hit.tag != "PowerUp"))
+        if (hit.tag == "PowerUp")
         {
             botEnergy += 500f;
             if (botEnergy > 1000f)
@@ -1636,7 +1600,7 @@ public class PlayerControl : MonoBehaviour
 
     public virtual void OnTriggerStay(Collider hit)
     {
-        if (!(hit.tag != "MovingPlatform"))
+        if (hit.tag == "MovingPlatform")
         {
             transform.parent = hit.gameObject.transform;
             isOnPlatform = true;
@@ -1645,10 +1609,10 @@ public class PlayerControl : MonoBehaviour
             isHangingBack = false;
             isHangingOver = false;
         }
-        if (!(hit.tag != "DangerZone"))
+        if (hit.tag == "DangerZone")
         {
             isInDangerZone = true;
-            if (!(hit.gameObject.name != "liquido"))
+            if (hit.gameObject.name == "liquido")
             {
                 if (!hit.gameObject.audio.isPlaying)
                 {
@@ -1669,7 +1633,7 @@ public class PlayerControl : MonoBehaviour
                 isLifeBarBlinking = true;
             }
         }
-        if (!(hit.tag != "Laser"))
+        if (hit.tag == "Laser")
         {
             botEnergy -= 50f * Time.deltaTime;
             isInDangerZone = true;
@@ -1728,7 +1692,7 @@ public class PlayerControl : MonoBehaviour
                 }
             }
         }
-        if (!(hit.tag != "AirStream") && !isHanging)
+        if (hit.tag == "AirStream" && !isHanging)
         {
             airStreamUpForce = ((VentiladorControl)hit.gameObject.GetComponent(typeof(VentiladorControl))).GetUpForce();
             isFalling = true;
@@ -1744,7 +1708,7 @@ public class PlayerControl : MonoBehaviour
             bot3Dmodel.animation.CrossFade("freeFall", 0.5f);
             canJump = false;
         }
-        if (!(hit.tag != "Magnet"))
+        if (hit.tag == "Magnet")
         {
             botEnergy -= 25f * Time.deltaTime;
             lastHurtingReason = "Magnet";
@@ -1754,7 +1718,7 @@ public class PlayerControl : MonoBehaviour
     public virtual void OnTriggerExit(Collider hit)
     {
         string tag = hit.tag;
-        if (!(tag != "Ledge"))
+        if (tag == "Ledge")
         {
             if (isHanging && isJumping)
             {
@@ -1812,10 +1776,10 @@ public class PlayerControl : MonoBehaviour
                 movingDirection.x = 0f;
             }
         }
-        else if (!(tag != "DangerZone"))
+        else if (tag == "DangerZone")
         {
             isInDangerZone = false;
-            if (!(hit.gameObject.name != "liquido"))
+            if (hit.gameObject.name == "liquido")
             {
                 if (hit.gameObject.audio.isPlaying)
                 {
@@ -1824,15 +1788,15 @@ public class PlayerControl : MonoBehaviour
                 smokeParticles.Stop();
             }
         }
-        else if (!(tag != "Laser"))
+        else if (tag == "Laser")
         {
             isInDangerZone = false;
         }
-        else if (!(tag != "AirStream"))
+        else if (tag == "AirStream")
         {
             isInAirStream = false;
         }
-        else if (!(tag != "AutomaticDoor"))
+        else if (tag == "AutomaticDoor")
         {
             HOTween.To(
                     hit.gameObject.transform.parent
@@ -1868,23 +1832,18 @@ public class PlayerControl : MonoBehaviour
         isFalling = false;
         canJump = true;
         canMove = false;
-        int newScaleVal;
-        Vector3 localScale;
-        Vector3 localScale2;
         // If player will be grabbing the ledge to the right...
         if (dir == "right")
         {
-            newScaleVal = 1;
-            localScale = bot3Dmodel.localScale;
-            localScale.z = newScaleVal;
+            Vector3 localScale = bot3Dmodel.localScale;
+            localScale.z = 1;
             bot3Dmodel.localScale = localScale;
         }
         // If player will be grabbing the ledge to the left...
         if (dir == "left")
         {
-            newScaleVal = -1;
-            localScale2 = bot3Dmodel.localScale;
-            localScale2.z = newScaleVal;
+            Vector3 localScale2 = bot3Dmodel.localScale;
+            localScale2.z = -1;
             bot3Dmodel.localScale = localScale2;
         }
         Vector3 position = this.transform.position;
