@@ -7,7 +7,6 @@ namespace UnityScript.Lang
     public static class UnityBuiltins
     {
         public static int parseInt(string value) { return int.Parse(value, NumberStyles.Integer, CultureInfo.InvariantCulture); }
-        public static int parseInt(int value) { return value; }
         public static int parseInt(float value) { return (int)value; }
     }
 }

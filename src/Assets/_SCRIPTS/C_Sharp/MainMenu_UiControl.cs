@@ -5,10 +5,6 @@ using System.Collections;
 using System.Collections.Generic;
 
 
-using System.IO;
-
-using System.Net;
-
 using UnityEngine;
 
 using Holoville.HOTween;
@@ -294,11 +290,10 @@ public class MainMenu_UiControl : MonoBehaviour, OuyaSDK.IMenuButtonUpListener, 
 			(GameObject.Find("CREDITS").GetComponent(typeof(UIButtonKeys)) as UIButtonKeys).selectOnLeft = null;
 			(GameObject.Find("EXIT").GetComponent(typeof(UIButtonKeys)) as UIButtonKeys).selectOnLeft = null;
 		}
-		var runningOnTv = false;
 		var unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 		var currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
 		var packageManager = currentActivity.Call<AndroidJavaObject>("getPackageManager");
-		runningOnTv = packageManager.Call<bool>("hasSystemFeature", "android.hardware.type.television");
+		var runningOnTv = packageManager.Call<bool>("hasSystemFeature", "android.hardware.type.television");
 		if (runningOnTv) {
 			GameObject.Find("GRAPHIC_LEVEL").SetActive(false);
 			GameObject.Find("FPS_LEVEL").SetActive(false);
@@ -726,7 +721,7 @@ public class MainMenu_UiControl : MonoBehaviour, OuyaSDK.IMenuButtonUpListener, 
 				_lvl = "" + currentLevel;
 			}
 		}
-		levelSelector.transform.position = (GameObject.Find("lock_" + _lvl) as GameObject).transform.position;
+		levelSelector.transform.position = GameObject.Find("lock_" + _lvl).transform.position;
 		selectedLevel = _lvl;
 		if (cam.transform.position.y < 5) {
 			UICamera.selectedObject = GameObject.Find("lock_" + _lvl);
@@ -745,8 +740,8 @@ public class MainMenu_UiControl : MonoBehaviour, OuyaSDK.IMenuButtonUpListener, 
 	virtual public void LoadTopScores(int _level) {
 		if (PlayerPrefs.HasKey("Level_" + selectedLevel + "_bestScore" + numPlayers + "P")) {
 			var score = (float) PlayerPrefs.GetInt("Level_" + selectedLevel + "_bestScore" + numPlayers + "P");
-			var scoreName = (String) PlayerPrefs.GetString("Level_" + selectedLevel + "_bestScoreName" + numPlayers + "P", "YOU");
-			yourScore.text = (String) (String.Format("{0:00}:{1:00}", Mathf.Floor(score / 60), Mathf.Floor(score % 60)) + " - " + scoreName);
+			var scoreName = PlayerPrefs.GetString("Level_" + selectedLevel + "_bestScoreName" + numPlayers + "P", "YOU");
+			yourScore.text = String.Format("{0:00}:{1:00}", Mathf.Floor(score / 60), Mathf.Floor(score % 60)) + " - " + scoreName;
 		} else {
 			yourScore.text = "NO DATA";
 		}
@@ -756,9 +751,9 @@ public class MainMenu_UiControl : MonoBehaviour, OuyaSDK.IMenuButtonUpListener, 
 				topScore2.text = "LOADING...";
 				topScore3.text = "LOADING...";
 				if (useScoreoid) {
-					StartCoroutine(ScoresManager_SO.LoadTopScores((_level), numPlayers));
+					StartCoroutine(ScoresManager_SO.LoadTopScores(_level, numPlayers));
 				} else {
-					ScoresManager.LoadTopScores((_level), numPlayers);
+					ScoresManager.LoadTopScores(_level, numPlayers);
 				}
 			} else {
 				topScore1.text = "OFFLINE";
@@ -773,7 +768,7 @@ public class MainMenu_UiControl : MonoBehaviour, OuyaSDK.IMenuButtonUpListener, 
 	public virtual IEnumerator ShowScores(int _level, CBLeaderboardScore[] _scores, String _error) {
 		var numPlayers = (_level > 28) ? 2 : 1;
 		if (_level > 28) _level -= 28;
-		if ((_error == null || _error == string.Empty)) {
+		if (_error == null || _error == string.Empty) {
 			if (_scores.Length >= 1) {
 				topScore1_userName[numPlayers, _level - 1] = ((String) (((CBUser) _scores[0].user).username)).Replace("\"", string.Empty);
 				topScore1_score[numPlayers, _level - 1] = ((String) ((_scores[0].score))).Replace("\"", string.Empty);
@@ -811,23 +806,23 @@ public class MainMenu_UiControl : MonoBehaviour, OuyaSDK.IMenuButtonUpListener, 
 			topScore3_score[numPlayers, _level - 1] = string.Empty;
 		}
 		if (_level == UnityBuiltins.parseInt(selectedLevel) && numPlayers == this.numPlayers) {
-			if (topScore1_score[numPlayers, UnityBuiltins.parseInt(_level) - 1] != string.Empty) {
-				var score1 = UnityBuiltins.parseInt(topScore1_score[numPlayers, UnityBuiltins.parseInt(_level) - 1].ToString());
-				(topScore1 as TextMesh).text = (String) (String.Format("{0:00}:{1:00}", Mathf.Floor(score1 / 60), Mathf.Floor(score1 % 60)) + " - " + topScore1_userName[numPlayers, UnityBuiltins.parseInt(_level) - 1]);
+			if (topScore1_score[numPlayers, _level - 1] != string.Empty) {
+				var score1 = UnityBuiltins.parseInt(topScore1_score[numPlayers, _level - 1]);
+				topScore1.text = String.Format("{0:00}:{1:00}", Mathf.Floor(score1 / 60), Mathf.Floor(score1 % 60)) + " - " + topScore1_userName[numPlayers, _level - 1];
 			} else {
-				(topScore1 as TextMesh).text = "NO DATA";
+				topScore1.text = "NO DATA";
 			}
-			if (topScore2_score[numPlayers, UnityBuiltins.parseInt(_level) - 1] != string.Empty) {
-				var score2 = UnityBuiltins.parseInt(topScore2_score[numPlayers, UnityBuiltins.parseInt(_level) - 1].ToString());
-				(topScore2 as TextMesh).text = (String) (String.Format("{0:00}:{1:00}", Mathf.Floor(score2 / 60), Mathf.Floor(score2 % 60)) + " - " + topScore2_userName[numPlayers, UnityBuiltins.parseInt(_level) - 1]);
+			if (topScore2_score[numPlayers, _level - 1] != string.Empty) {
+				var score2 = UnityBuiltins.parseInt(topScore2_score[numPlayers, _level - 1]);
+				topScore2.text = String.Format("{0:00}:{1:00}", Mathf.Floor(score2 / 60), Mathf.Floor(score2 % 60)) + " - " + topScore2_userName[numPlayers, _level - 1];
 			} else {
-				(topScore2 as TextMesh).text = "NO DATA";
+				topScore2.text = "NO DATA";
 			}
-			if (topScore3_score[numPlayers, UnityBuiltins.parseInt(_level) - 1] != string.Empty) {
-				var score3 = UnityBuiltins.parseInt(topScore3_score[numPlayers, UnityBuiltins.parseInt(_level) - 1].ToString());
-				(topScore3 as TextMesh).text = (String) (String.Format("{0:00}:{1:00}", Mathf.Floor(score3 / 60), Mathf.Floor(score3 % 60)) + " - " + topScore3_userName[numPlayers, UnityBuiltins.parseInt(_level) - 1]);
+			if (topScore3_score[numPlayers, _level - 1] != string.Empty) {
+				var score3 = UnityBuiltins.parseInt(topScore3_score[numPlayers, _level - 1]);
+				topScore3.text = String.Format("{0:00}:{1:00}", Mathf.Floor(score3 / 60), Mathf.Floor(score3 % 60)) + " - " + topScore3_userName[numPlayers, _level - 1];
 			} else {
-				(topScore3 as TextMesh).text = "NO DATA";
+				topScore3.text = "NO DATA";
 			}
 			HOTween.To(levelSelector.transform, 0.25f, new TweenParms().Prop("localScale", new Vector3(1.2f, 1.2f, 1)).Ease(EaseType.EaseOutQuint));
 			yield return new WaitForSeconds(0.25f);
@@ -837,23 +832,23 @@ public class MainMenu_UiControl : MonoBehaviour, OuyaSDK.IMenuButtonUpListener, 
 
 	virtual public IEnumerator ShowCachedScores(int _level) {
 		if (_level == UnityBuiltins.parseInt(selectedLevel)) {
-			if (topScore1_score[numPlayers, UnityBuiltins.parseInt(_level) - 1] != string.Empty) {
-				var score1 = UnityBuiltins.parseInt(topScore1_score[numPlayers, UnityBuiltins.parseInt(_level) - 1].ToString());
-				(topScore1 as TextMesh).text = (String) (String.Format("{0:00}:{1:00}", Mathf.Floor(((int) score1 / 60)), Mathf.Floor(((int) score1 % 60))) + " - " + topScore1_userName[numPlayers, UnityBuiltins.parseInt(_level) - 1]);
+			if (topScore1_score[numPlayers, _level - 1] != string.Empty) {
+				var score1 = UnityBuiltins.parseInt(topScore1_score[numPlayers, _level - 1]);
+				topScore1.text = String.Format("{0:00}:{1:00}", Mathf.Floor(score1 / 60), Mathf.Floor(score1 % 60)) + " - " + topScore1_userName[numPlayers, _level - 1];
 			} else {
-				(topScore1 as TextMesh).text = "NO DATA";
+				topScore1.text = "NO DATA";
 			}
-			if (topScore2_score[numPlayers, UnityBuiltins.parseInt(_level) - 1] != string.Empty) {
-				var score2 = UnityBuiltins.parseInt(topScore2_score[numPlayers, UnityBuiltins.parseInt(_level) - 1].ToString());
-				(topScore2 as TextMesh).text = (String) (String.Format("{0:00}:{1:00}", Mathf.Floor(((int) score2 / 60)), Mathf.Floor(((int) score2 % 60))) + " - " + topScore2_userName[numPlayers, UnityBuiltins.parseInt(_level) - 1]);
+			if (topScore2_score[numPlayers, _level - 1] != string.Empty) {
+				var score2 = UnityBuiltins.parseInt(topScore2_score[numPlayers, _level - 1]);
+				topScore2.text = String.Format("{0:00}:{1:00}", Mathf.Floor(score2 / 60), Mathf.Floor(score2 % 60)) + " - " + topScore2_userName[numPlayers, _level - 1];
 			} else {
-				(topScore2 as TextMesh).text = "NO DATA";
+				topScore2.text = "NO DATA";
 			}
-			if (topScore3_score[numPlayers, UnityBuiltins.parseInt(_level) - 1] != string.Empty) {
-				var score3 = UnityBuiltins.parseInt(topScore3_score[numPlayers, UnityBuiltins.parseInt(_level) - 1].ToString());
-				(topScore3 as TextMesh).text = (String) (String.Format("{0:00}:{1:00}", Mathf.Floor(((int) score3 / 60)), Mathf.Floor(((int) score3 % 60))) + " - " + topScore3_userName[numPlayers, UnityBuiltins.parseInt(_level) - 1]);
+			if (topScore3_score[numPlayers, _level - 1] != string.Empty) {
+				var score3 = UnityBuiltins.parseInt(topScore3_score[numPlayers, _level - 1]);
+				topScore3.text = String.Format("{0:00}:{1:00}", Mathf.Floor(score3 / 60), Mathf.Floor(score3 % 60)) + " - " + topScore3_userName[numPlayers, _level - 1];
 			} else {
-				(topScore3 as TextMesh).text = "NO DATA";
+				topScore3.text = "NO DATA";
 			}
 			HOTween.To(levelSelector.transform, 0.25f, new TweenParms().Prop("localScale", new Vector3(1.2f, 1.2f, 1)).Ease(EaseType.EaseOutQuint));
 			yield return new WaitForSeconds(0.25f);
@@ -862,9 +857,9 @@ public class MainMenu_UiControl : MonoBehaviour, OuyaSDK.IMenuButtonUpListener, 
 	}
 
 	virtual public IEnumerator ShowEmptyScores() {
-		(topScore1 as TextMesh).text = "NO DATA";
-		(topScore2 as TextMesh).text = "NO DATA";
-		(topScore3 as TextMesh).text = "NO DATA";
+		topScore1.text = "NO DATA";
+		topScore2.text = "NO DATA";
+		topScore3.text = "NO DATA";
 		HOTween.To(levelSelector.transform, 0.25f, new TweenParms().Prop("localScale", new Vector3(1.2f, 1.2f, 1)).Ease(EaseType.EaseOutQuint));
 		yield return new WaitForSeconds(0.25f);
 		HOTween.To(levelSelector.transform, 0.25f, new TweenParms().Prop("localScale", new Vector3(1, 1, 1)).Ease(EaseType.EaseOutQuint));
@@ -873,14 +868,14 @@ public class MainMenu_UiControl : MonoBehaviour, OuyaSDK.IMenuButtonUpListener, 
 	virtual public void SwitchMultiplayer() {
 		if (numPlayers == 1) {
 			numPlayers = 2;
-			((GameObject.Find("NumOfPlayers_text").GetComponent(typeof(TextMesh)) as TextMesh).text) = "2 PLAYERS";
+			(GameObject.Find("NumOfPlayers_text").GetComponent(typeof(TextMesh)) as TextMesh).text = "2 PLAYERS";
 			topScoresPlayer1Icon.SetActive(true);
 			yourScorePlayer1Icon.SetActive(true);
 			topScoresPlayer2Icon.SetActive(true);
 			yourScorePlayer2Icon.SetActive(true);
 		} else {
 			numPlayers = 1;
-			((GameObject.Find("NumOfPlayers_text").GetComponent(typeof(TextMesh)) as TextMesh).text) = "1 PLAYER";
+			(GameObject.Find("NumOfPlayers_text").GetComponent(typeof(TextMesh)) as TextMesh).text = "1 PLAYER";
 			topScoresPlayer1Icon.SetActive(true);
 			yourScorePlayer1Icon.SetActive(true);
 			topScoresPlayer2Icon.SetActive(false);
@@ -908,9 +903,8 @@ public class MainMenu_UiControl : MonoBehaviour, OuyaSDK.IMenuButtonUpListener, 
 
 	virtual public void OnGraphicSliderChange() {
 		graphicLevel = graphicSlider.sliderValue;
-		var barScale = 1;
 		var localScale = GameObject.Find("GRAPHIC_bar").transform.localScale;
-		localScale.z = barScale;
+		localScale.z = 1;
 		GameObject.Find("GRAPHIC_bar").transform.localScale = localScale;
 	}
 
@@ -918,27 +912,24 @@ public class MainMenu_UiControl : MonoBehaviour, OuyaSDK.IMenuButtonUpListener, 
 		brightnessLevel = brightnessSlider.sliderValue;
 		RenderSettings.ambientLight = new Color(0.47f + (brightnessSlider.sliderValue / 2), 0.4f + (brightnessSlider.sliderValue / 2), 0.1f + (brightnessSlider.sliderValue / 2), 1);
 		leftTrapdoor.renderer.sharedMaterial.color = new Color(0.55f + (brightnessLevel / 8), 0.55f + (brightnessLevel / 8), 0.55f + (brightnessLevel / 8), 1);
-		var barScale = 1;
 		var localScale = GameObject.Find("BRIGHTNESS_bar").transform.localScale;
-		localScale.z = barScale;
+		localScale.z = 1;
 		GameObject.Find("BRIGHTNESS_bar").transform.localScale = localScale;
 	}
 
 	virtual public void OnSfxSliderChange() {
 		sfxLevel = sfxSlider.sliderValue;
 		AudioListener.volume = sfxLevel;
-		var barScale = 1;
 		var localScale = GameObject.Find("SFX_bar").transform.localScale;
-		localScale.z = barScale;
+		localScale.z = 1;
 		GameObject.Find("SFX_bar").transform.localScale = localScale;
 	}
 
 	virtual public void OnTvSliderChange() {
 		tvMargin = tvSlider.sliderValue / 10;
 		cam.camera.rect = new Rect(tvMargin, tvMargin, 1 - (tvMargin * 2), 1 - (tvMargin * 2));
-		var barScale = 1;
 		var localScale = GameObject.Find("TV_bar").transform.localScale;
-		localScale.z = barScale;
+		localScale.z = 1;
 		GameObject.Find("TV_bar").transform.localScale = localScale;
 	}
 
@@ -949,9 +940,8 @@ public class MainMenu_UiControl : MonoBehaviour, OuyaSDK.IMenuButtonUpListener, 
 		if (fpsLevel == 0.50f) Application.targetFrameRate = 45;
 		if (fpsLevel == 0.75f) Application.targetFrameRate = 50;
 		if (fpsLevel == 1f) Application.targetFrameRate = 60;
-		var barScale = 1;
 		var localScale = GameObject.Find("FPS_bar").transform.localScale;
-		localScale.z = barScale;
+		localScale.z = 1;
 		GameObject.Find("FPS_bar").transform.localScale = localScale;
 	}
 
@@ -964,7 +954,7 @@ public class MainMenu_UiControl : MonoBehaviour, OuyaSDK.IMenuButtonUpListener, 
 			ChangeQualitySettings();
 		} else {
 			if (PlayerPrefs.HasKey("graphicLevel")) {
-				graphicLevel = (float) PlayerPrefs.GetFloat("graphicLevel");
+				graphicLevel = PlayerPrefs.GetFloat("graphicLevel");
 			} else {
 				graphicLevel = 1;
 			}
@@ -972,28 +962,28 @@ public class MainMenu_UiControl : MonoBehaviour, OuyaSDK.IMenuButtonUpListener, 
 			ChangeQualitySettings();
 		}
 		if (PlayerPrefs.HasKey("brightnessLevel")) {
-			brightnessLevel = (float) PlayerPrefs.GetFloat("brightnessLevel");
+			brightnessLevel = PlayerPrefs.GetFloat("brightnessLevel");
 		} else {
 			brightnessLevel = 0;
 		}
 		brightnessSlider.sliderValue = brightnessLevel;
 		OnBrightnessSliderChange();
 		if (PlayerPrefs.HasKey("sfxLevel")) {
-			sfxLevel = (float) PlayerPrefs.GetFloat("sfxLevel");
+			sfxLevel = PlayerPrefs.GetFloat("sfxLevel");
 		} else {
 			sfxLevel = 1;
 		}
 		sfxSlider.sliderValue = sfxLevel;
 		OnSfxSliderChange();
 		if (PlayerPrefs.HasKey("fpsLevel")) {
-			fpsLevel = (float) PlayerPrefs.GetFloat("fpsLevel");
+			fpsLevel = PlayerPrefs.GetFloat("fpsLevel");
 		} else {
-			fpsLevel = (float) presetFpsLevel;
+			fpsLevel = presetFpsLevel;
 		}
 		fpsSlider.sliderValue = fpsLevel;
 		OnFpsSliderChange();
 		if (PlayerPrefs.HasKey("currentLevel")) {
-			currentLevel = (int) PlayerPrefs.GetInt("currentLevel");
+			currentLevel = PlayerPrefs.GetInt("currentLevel");
 			if (!isFullGame && currentLevel >= 3) {
 				currentLevel = 3;
 			}
@@ -1001,22 +991,22 @@ public class MainMenu_UiControl : MonoBehaviour, OuyaSDK.IMenuButtonUpListener, 
 			currentLevel = 1;
 		}
 		if (PlayerPrefs.HasKey("tvMargin")) {
-			tvMargin = (float) PlayerPrefs.GetFloat("tvMargin");
+			tvMargin = PlayerPrefs.GetFloat("tvMargin");
 		} else {
 			tvMargin = 0;
 		}
 		tvSlider.sliderValue = tvMargin * 10;
 		OnTvSliderChange();
 		if (PlayerPrefs.HasKey("numPlayers")) {
-			numPlayers = (int) PlayerPrefs.GetInt("numPlayers", 1);
+			numPlayers = PlayerPrefs.GetInt("numPlayers", 1);
 			if (numPlayers == 1) {
-				((GameObject.Find("NumOfPlayers_text").GetComponent(typeof(TextMesh)) as TextMesh).text) = "1 PLAYER";
+				(GameObject.Find("NumOfPlayers_text").GetComponent(typeof(TextMesh)) as TextMesh).text = "1 PLAYER";
 				topScoresPlayer1Icon.SetActive(true);
 				yourScorePlayer1Icon.SetActive(true);
 				topScoresPlayer2Icon.SetActive(false);
 				yourScorePlayer2Icon.SetActive(false);
 			} else {
-				((GameObject.Find("NumOfPlayers_text").GetComponent(typeof(TextMesh)) as TextMesh).text) = "2 PLAYERS";
+				(GameObject.Find("NumOfPlayers_text").GetComponent(typeof(TextMesh)) as TextMesh).text = "2 PLAYERS";
 				topScoresPlayer1Icon.SetActive(true);
 				yourScorePlayer1Icon.SetActive(true);
 				topScoresPlayer2Icon.SetActive(true);
@@ -1044,8 +1034,7 @@ public class MainMenu_UiControl : MonoBehaviour, OuyaSDK.IMenuButtonUpListener, 
 	}
 
 	virtual public void ChangeQualitySettings() {
-		var graphicsLevel = graphicLevel;
-		if (graphicsLevel == 1.0f) {
+		if (graphicLevel == 1.0f) {
 			QualitySettings.pixelLightCount = 2;
 			QualitySettings.masterTextureLimit = 0;
 			QualitySettings.anisotropicFiltering = AnisotropicFiltering.Enable;
@@ -1061,7 +1050,7 @@ public class MainMenu_UiControl : MonoBehaviour, OuyaSDK.IMenuButtonUpListener, 
 			QualitySettings.blendWeights = BlendWeights.TwoBones;
 			QualitySettings.lodBias = 2;
 			QualitySettings.particleRaycastBudget = 64;
-		} else if (graphicsLevel == 0.5f) {
+		} else if (graphicLevel == 0.5f) {
 			QualitySettings.pixelLightCount = 1;
 			QualitySettings.masterTextureLimit = 0;
 			QualitySettings.anisotropicFiltering = AnisotropicFiltering.Enable;
@@ -1071,7 +1060,7 @@ public class MainMenu_UiControl : MonoBehaviour, OuyaSDK.IMenuButtonUpListener, 
 			QualitySettings.blendWeights = BlendWeights.TwoBones;
 			QualitySettings.lodBias = 0.7f;
 			QualitySettings.particleRaycastBudget = 64;
-		} else if (graphicsLevel == 0) {
+		} else if (graphicLevel == 0) {
 			QualitySettings.pixelLightCount = 0;
 			QualitySettings.masterTextureLimit = 1;
 			QualitySettings.anisotropicFiltering = AnisotropicFiltering.Disable;
@@ -1125,7 +1114,7 @@ public class MainMenu_UiControl : MonoBehaviour, OuyaSDK.IMenuButtonUpListener, 
 		if (PlayerPrefs.GetInt("currentLevel") == 3) {
 			PlayerPrefs.SetInt("currentLevel", 4);
 			currentLevel = 4;
-			(GameObject.Find("lock_04").renderer as Renderer).enabled = false;
+			GameObject.Find("lock_04").renderer.enabled = false;
 			SelectLevel("04");
 		}
 		UICamera.selectedObject = GameObject.Find("PLAY");
