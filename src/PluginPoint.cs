@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using Boo.Lang.Runtime;
 using Holoville.HOTween;
 using UnityEngine;
 

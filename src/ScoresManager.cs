@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 [Serializable]
@@ -143,18 +142,18 @@ public class ScoresManager : MonoBehaviour
     }
 
     public virtual void OnLeaderboardGetHighscore(CBLeaderboardScore [] scores, int count, int pagesCount, string error) {
-        MainMenu_UiControl scoresManagerScript = (MainMenu_UiControl) GameObject.Find("MENU").GetComponent("MainMenu_UiControl");
+        MainMenu_UiControl mainMenuScript = (MainMenu_UiControl) GameObject.Find("MENU").GetComponent("MainMenu_UiControl");
         if (count != 0)
-            StartCoroutine(scoresManagerScript.ShowScores((int) scores[0].idLeaderboard, scores, error));
+            StartCoroutine(mainMenuScript.ShowScores((int) scores[0].idLeaderboard, scores, error));
         else
-            StartCoroutine(scoresManagerScript.ShowEmptyScores());
+            StartCoroutine(mainMenuScript.ShowEmptyScores());
     }
 
     public virtual void OnNewsLoaded(CBNews [] list, int recordsCount, int pagesCount, string error) {
         if ((error == null) || (error == string.Empty))
             if (recordsCount != 0) {
-                MainMenu_UiControl scoresManagerScript = (MainMenu_UiControl) GameObject.Find("MENU").GetComponent("MainMenu_UiControl");
-                scoresManagerScript.ShowNews(list[0].message);
+                MainMenu_UiControl mainMenuScript = (MainMenu_UiControl) GameObject.Find("MENU").GetComponent("MainMenu_UiControl");
+                mainMenuScript.ShowNews(list[0].message);
             }
     }
 

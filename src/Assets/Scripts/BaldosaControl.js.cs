@@ -18,7 +18,7 @@ public class BaldosaControl : MonoBehaviour
     public virtual void Awake()
     {
         Global = GameObject.Find("Global");
-        common_script = ((Common)(Global.GetComponent(typeof(Common))));
+        common_script = (Common)Global.GetComponent(typeof(Common));
         this.onColor = this.renderer.material.color;
         this.offColor = new Color(0.05f, 0.05f, 0.05f, 1);
         isActive = false;

@@ -1,6 +1,5 @@
 using Holoville.HOTween;
 using System;
-using Boo.Lang;
 using UnityEngine;
 using System.Collections;
 [System.Serializable]
@@ -40,7 +39,7 @@ public class CameraFollow : MonoBehaviour
         initial_max_xOffset = max_xOffset;
         initial_yOffset = yOffset;
         Global = GameObject.Find("Global");
-        commonScript = ((Common)(Global.GetComponent(typeof(Common))));
+        commonScript = (Common)Global.GetComponent(typeof(Common));
         Vector3 localPosition = this.transform.localPosition;
         localPosition.z = -15.105f;
         this.transform.localPosition = localPosition;
@@ -49,7 +48,7 @@ public class CameraFollow : MonoBehaviour
 
     public virtual IEnumerator Start()
     {
-        if ((Application.loadedLevelName == "Level_01"))
+        if (Application.loadedLevelName == "Level_01")
         {
             isPlayingIntro = true;
             HOTween.To(gameObject.transform, 3, new TweenParms().Prop("localPosition", new Vector3(-6.63f, 7.11f, -17)).Prop("localRotation", new Vector3(-31, -10.2f, -2.93f)).Ease(EaseType.EaseInOutQuint));
@@ -66,10 +65,10 @@ public class CameraFollow : MonoBehaviour
     {
         isPlayingIntro = false;
         StartCoroutine(commonScript.FreePlayer());
-        if ((commonScript.GetNumPlayers() == 1))
-            botScript = ((PlayerControl)(Common.activeBot.GetComponent(typeof(PlayerControl))));
+        if (commonScript.GetNumPlayers() == 1)
+            botScript = (PlayerControl)Common.activeBot.GetComponent(typeof(PlayerControl));
         else
-            botScript = ((PlayerControl)(target.parent.gameObject.GetComponent(typeof(PlayerControl))));
+            botScript = (PlayerControl)target.parent.gameObject.GetComponent(typeof(PlayerControl));
     }
 
     public virtual void Update()
@@ -78,31 +77,31 @@ public class CameraFollow : MonoBehaviour
         {
             botMovingDirection = botScript.GetMovingDirection();
             botLookingDirection = botScript.GetLookingDirection();
-            if ((botMovingDirection.x == 0))
+            if (botMovingDirection.x == 0)
                 xOffset = Mathf.Lerp(xOffset, 0, followSpeedXmovement * Time.deltaTime);
-            if ((botLookingDirection.x == 0))
+            if (botLookingDirection.x == 0)
             {
                 max_xOffset = initial_max_xOffset;
                 xOffset = Mathf.Lerp(xOffset, 0, followSpeedXlooking * Time.deltaTime);
             }
-            if ((botMovingDirection.x > 0))
+            if (botMovingDirection.x > 0)
                 xOffset = Mathf.Lerp(xOffset, max_xOffset, followSpeedXmovement * Time.deltaTime);
-            if ((botMovingDirection.x < 0))
+            if (botMovingDirection.x < 0)
                 xOffset = Mathf.Lerp(xOffset, -max_xOffset, followSpeedXmovement * Time.deltaTime);
-            if ((botLookingDirection.x > 0))
+            if (botLookingDirection.x > 0)
             {
                 max_xOffset = max_xOffsetWhileLooking;
                 xOffset = Mathf.Lerp(xOffset, max_xOffset, followSpeedXlooking * Time.deltaTime);
             }
-            if ((botLookingDirection.x < 0))
+            if (botLookingDirection.x < 0)
             {
                 max_xOffset = max_xOffsetWhileLooking;
                 xOffset = Mathf.Lerp(xOffset, -max_xOffset, followSpeedXlooking * Time.deltaTime);
             }
-            if ((botMovingDirection.y > -2))
+            if (botMovingDirection.y > -2)
                 yOffset = Mathf.Lerp(yOffset, max_yOffset, followSpeedYmovement * Time.deltaTime);
             else
-                if ((botMovingDirection.y > -15))
+                if (botMovingDirection.y > -15)
                     yOffset = Mathf.Lerp(yOffset, initial_yOffset, followSpeedYmovement * Time.deltaTime);
                 else
                     yOffset = Mathf.Lerp(yOffset, fallingOvershoot, followSpeedYmovement * Time.deltaTime);
@@ -123,7 +122,7 @@ public class CameraFollow : MonoBehaviour
             position.y = Mathf.Clamp(transform.position.y, minY, maxY);
             transform.position = position;
         }
-        if ((isShaking))
+        if (isShaking)
         {
             Vector3 shakePosition = this.transform.position;
             shakePosition.x = transform.position.x + (UnityEngine.Random.value * shakeIntensityX);
@@ -146,8 +145,8 @@ public class CameraFollow : MonoBehaviour
     public virtual void Set_target(Transform new_target)
     {
         target = new_target;
-        if ((commonScript.GetNumPlayers() == 1))
-            botScript = ((PlayerControl)(Common.activeBot.GetComponent(typeof(PlayerControl))));
+        if (commonScript.GetNumPlayers() == 1)
+            botScript = (PlayerControl)Common.activeBot.GetComponent(typeof(PlayerControl));
     }
 
     public virtual void reset_xOffset()

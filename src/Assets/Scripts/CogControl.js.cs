@@ -22,17 +22,16 @@ public class CogControl : MonoBehaviour
 
     public virtual void Update()
     {
-        if ((isMoving))
+        if (isMoving)
         {
-            var currentAxis = (rotationAxis);
             Vector3 angles = transform.localEulerAngles;
-            if (currentAxis == axis.X)
+            if (rotationAxis == axis.X)
                 angles.x += speed * 100 * Time.deltaTime;
             else
-                if (currentAxis == axis.Y)
+                if (rotationAxis == axis.Y)
                     angles.y += speed * 100 * Time.deltaTime;
                 else
-                    if (currentAxis == axis.Z)
+                    if (rotationAxis == axis.Z)
                         angles.z += speed * 100 * Time.deltaTime;
                     else
                         angles.z += speed * 100 * Time.deltaTime;

@@ -21,12 +21,10 @@ public class indicadorAscensorControl : MonoBehaviour
     {
         platformRange = plataformaTopY - plataformaBottomY;
         indicadorRange = 2.35f;
-        float height = (plataforma.transform.localPosition.y - plataformaBottomY)*indicadorRange/platformRange + -1.175f;
+        float height = (plataforma.transform.localPosition.y - plataformaBottomY)*indicadorRange/platformRange - 1.175f;
         Vector3 localPosition = indicador.transform.localPosition;
-        float y;
-        localPosition.y = y = height;
-        Vector3 newPosition;
-        indicador.transform.localPosition = newPosition = localPosition;
+        localPosition.y = height;
+        indicador.transform.localPosition = localPosition;
     }
 
     public void Main ()

@@ -9,12 +9,9 @@ public class batteryControl : MonoBehaviour
         float y = transform.localRotation.eulerAngles.y + Time.deltaTime*100f;
         Quaternion localRotation = transform.localRotation;
         Vector3 eulerAngles = localRotation.eulerAngles;
-        float newY;
-        eulerAngles.y = newY = y;
-        Vector3 newEulerAngles;
-        localRotation.eulerAngles = newEulerAngles = eulerAngles;
-        Quaternion newRotation;
-        transform.localRotation = newRotation = localRotation;
+        eulerAngles.y = y;
+        localRotation.eulerAngles = eulerAngles;
+        transform.localRotation = localRotation;
     }
 
     public void Main ()
