@@ -245,7 +245,7 @@ public class LevelRuleTests
         Vector3 c = cam.transform.position;
         TouchButton button = Find("JumpButton").GetComponent<TouchButton>();
         button.autoFire = true;
-        Input.touches = new[] { new Touch { phase = TouchPhase.Began, position = new Vector2((0f - c.x) * 100f + cam.pixelWidth / 2, (-5f - c.y) * 100f + cam.pixelHeight / 2) } };
+        Input.touches = new[] { new Touch { phase = TouchPhase.Began, position = new Vector2(-c.x * 100f + cam.pixelWidth / 2, (-5f - c.y) * 100f + cam.pixelHeight / 2) } };
         Engine.Step();
         Assert.True(button.IsPressed());
         Input.touches = new[] { new Touch { phase = TouchPhase.Ended } };
